@@ -1,0 +1,7 @@
+namespace App.Functions
+{
+	internal static partial class StartupState
+	{
+		internal static nint _init;
+	}
+}
