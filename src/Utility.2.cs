@@ -1,23 +1,22 @@
-using System;
-using System.Collections.Generic;
+using Serializable = System.SerializableAttribute;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Compatibility.OCaml;
 
 public static partial class Utility
 {
-  internal partial class EverySecondPending<U> : OptimizedClosures.FastFunc2<FSharpList<U>, FSharpList<U>, FSharpList<U>> {
-    override public FSharpList<U> Invoke(FSharpList<U> r, FSharpList<U> list) {
+  internal partial class EverySecondPending<U> : OptimizedClosures.FastFunc2<List<U>, List<U>, List<U>> {
+    override public List<U> Invoke(List<U> r, List<U> list) {
       for (;;) {
       if (list.TailOrNull != null) {
       if (list.TailOrNull.TailOrNull != null) {
-        FSharpList<U> tl = list.TailOrNull.TailOrNull;
+        List<U> tl = list.TailOrNull.TailOrNull;
         U h2 = list.HeadOrDefault;
-        FSharpList<U> acc = new FSharpList<U>(h2, r); FSharpList<U> rest = tl; r = acc; list = rest; // tailcall
+        List<U> acc = new List<U>._Cons(h2, r); List<U> rest = tl; r = acc; list = rest; // tailcall
       }
       else {
         U h = list.HeadOrDefault;
-        FSharpList<U> acc = new FSharpList<U>(h, r); FSharpList<U> rest = FSharpList<U>.Empty; r = acc; list = rest; // tailcall
+        List<U> acc = new List<U>._Cons(h, r); List<U> rest = List<U>.Empty; r = acc; list = rest; // tailcall
       }
       }
       else {
@@ -31,29 +30,29 @@ public static partial class Utility
       return new Utility.TakeOddPositionsKeepLast<U>(this);}}
 
   [Serializable]
-  internal class TakeOddPositionsKeepLast<U> : OptimizedClosures.FastFunc2<FSharpList<U>, FSharpList<U>, FSharpList<U>> {
+  internal class TakeOddPositionsKeepLast<U> : OptimizedClosures.FastFunc2<List<U>, List<U>, List<U>> {
     public TypeFunc _self0;
     public TakeOddPositionsKeepLast(TypeFunc _self0) {
     this._self0 = _self0;
     }
-    override public FSharpList<U> Invoke(FSharpList<U> r, FSharpList<U> list) {
+    override public List<U> Invoke(List<U> r, List<U> list) {
       for (;;) {
       if (list.TailOrNull != null) {
       if (list.TailOrNull.TailOrNull == null) {
         U x = list.HeadOrDefault;
-        return ListModule.rev<U>(new FSharpList<U>(x, r));
+        return ListModule.rev<U>(new List<U>._Cons(x, r));
       }
       else {
         if (list.TailOrNull.TailOrNull.TailOrNull == null) {
           U x = list.TailOrNull.HeadOrDefault;
           U y = list.HeadOrDefault;
-          return ListModule.rev<U>(new FSharpList<U>(x, new FSharpList<U>(y, r)));
+          return ListModule.rev<U>(new List<U>._Cons(x, new List<U>._Cons(y, r)));
         }
         else {
-          FSharpList<U> tl = list.TailOrNull.TailOrNull.TailOrNull;
+          List<U> tl = list.TailOrNull.TailOrNull.TailOrNull;
           U x = list.TailOrNull.TailOrNull.HeadOrDefault;
           U y = list.HeadOrDefault;
-          FSharpList<U> acc = new FSharpList<U>(y, r); FSharpList<U> rest = new FSharpList<U>(x, tl); r = acc; list = rest; // tailcall
+          List<U> acc = new List<U>._Cons(y, r); List<U> rest = new List<U>._Cons(x, tl); r = acc; list = rest; // tailcall
         }
       }
       }
@@ -68,18 +67,18 @@ public static partial class Utility
       return new Utility.Transpose<U>(this);}}
 
   [Serializable]
-  internal class Transpose<U> : OptimizedClosures.FastFunc2<FSharpList<FSharpList<U>>, FSharpList<FSharpList<U>>, FSharpList<FSharpList<U>>> {
+  internal class Transpose<U> : OptimizedClosures.FastFunc2<List<List<U>>, List<List<U>>, List<List<U>>> {
     public TypeFunc _self0;
     public Transpose(TypeFunc _self0) {
     this._self0 = _self0;
     }
-    override public FSharpList<FSharpList<U>> Invoke(FSharpList<FSharpList<U>> r, FSharpList<FSharpList<U>> list) {
+    override public List<List<U>> Invoke(List<List<U>> r, List<List<U>> list) {
       for (;;) {
       if (!(list.TailOrNull != null && !list.HeadOrDefault.IsEmpty)) {
-      return ListModule.rev<FSharpList<U>>(r);
+      return ListModule.rev<List<U>>(r);
       }
       else {
-        FSharpList<FSharpList<U>> acc = new FSharpList<FSharpList<U>>(Utility.heads<U>(list), r); FSharpList<FSharpList<U>> rest = Utility.tails<U>(list); r = acc; list = rest; // tailcall
+        List<List<U>> acc = new List<List<U>>._Cons(Utility.heads<U>(list), r); List<List<U>> rest = Utility.tails<U>(list); r = acc; list = rest; // tailcall
       }
       }}}
 
@@ -89,20 +88,20 @@ public static partial class Utility
       return new Utility.TailsOfEach<U>(this);}}
 
   [Serializable]
-  internal class TailsOfEach<U> : OptimizedClosures.FastFunc2<FSharpList<FSharpList<U>>, FSharpList<FSharpList<U>>, FSharpList<FSharpList<U>>> {
+  internal class TailsOfEach<U> : OptimizedClosures.FastFunc2<List<List<U>>, List<List<U>>, List<List<U>>> {
     public TypeFunc _self0;
     public TailsOfEach(TypeFunc _self0) {
     this._self0 = _self0;
     }
-    override public FSharpList<FSharpList<U>> Invoke(FSharpList<FSharpList<U>> r, FSharpList<FSharpList<U>> list) {
+    override public List<List<U>> Invoke(List<List<U>> r, List<List<U>> list) {
       for (;;) {
       if (list.TailOrNull != null) {
-        FSharpList<FSharpList<U>> tl = list.TailOrNull;
-        FSharpList<U> h = list.HeadOrDefault;
-        FSharpList<FSharpList<U>> acc = new FSharpList<FSharpList<U>>(ListModule.tl<U>(h), r); FSharpList<FSharpList<U>> rest = tl; r = acc; list = rest; // tailcall
+        List<List<U>> tl = list.TailOrNull;
+        List<U> h = list.HeadOrDefault;
+        List<List<U>> acc = new List<List<U>>._Cons(ListModule.tl<U>(h), r); List<List<U>> rest = tl; r = acc; list = rest; // tailcall
       }
       else {
-      return ListModule.rev<FSharpList<U>>(r);
+      return ListModule.rev<List<U>>(r);
       }
       }}}
 
@@ -112,17 +111,17 @@ public static partial class Utility
       return new Utility.HeadsOfEach<U>(this);}}
 
   [Serializable]
-  internal class HeadsOfEach<U> : OptimizedClosures.FastFunc2<FSharpList<U>, FSharpList<FSharpList<U>>, FSharpList<U>> {
+  internal class HeadsOfEach<U> : OptimizedClosures.FastFunc2<List<U>, List<List<U>>, List<U>> {
     public TypeFunc _self0;
     public HeadsOfEach(TypeFunc _self0) {
     this._self0 = _self0;
     }
-    override public FSharpList<U> Invoke(FSharpList<U> r, FSharpList<FSharpList<U>> list) {
+    override public List<U> Invoke(List<U> r, List<List<U>> list) {
       for (;;) {
       if (list.TailOrNull != null) {
-        FSharpList<FSharpList<U>> tl = list.TailOrNull;
-        FSharpList<U> h = list.HeadOrDefault;
-        FSharpList<U> acc = new FSharpList<U>(ListModule.hd<U>(h), r); FSharpList<FSharpList<U>> rest = tl; r = acc; list = rest; // tailcall
+        List<List<U>> tl = list.TailOrNull;
+        List<U> h = list.HeadOrDefault;
+        List<U> acc = new List<U>._Cons(ListModule.hd<U>(h), r); List<List<U>> rest = tl; r = acc; list = rest; // tailcall
       }
       else {
       return ListModule.rev<U>(r);
@@ -135,21 +134,21 @@ public static partial class Utility
       return new Utility.WithoutMembers<U>(this);}}
 
   [Serializable]
-  internal class WithoutMembers<U> : OptimizedClosures.FastFunc3<FSharpList<U>, FSharpList<U>, FSharpList<U>, FSharpList<U>> {
+  internal class WithoutMembers<U> : OptimizedClosures.FastFunc3<List<U>, List<U>, List<U>, List<U>> {
     public TypeFunc _self0;
     public WithoutMembers(TypeFunc _self0) {
     this._self0 = _self0;
     }
-    override public FSharpList<U> Invoke(FSharpList<U> r, FSharpList<U> l, FSharpList<U> a) {
+    override public List<U> Invoke(List<U> r, List<U> l, List<U> a) {
       for (;;) {
       if (l.TailOrNull != null) {
-        FSharpList<U> tl = l.TailOrNull;
+        List<U> tl = l.TailOrNull;
         U h = l.HeadOrDefault;
         if (Microsoft.FSharp.Compatibility.List.mem<U>(h, a)) {
-          FSharpList<U> acc = r; FSharpList<U> rest = tl; r = acc; l = rest; a = a; // tailcall
+          List<U> acc = r; List<U> rest = tl; r = acc; l = rest; a = a; // tailcall
         }
         else {
-          FSharpList<U> acc = new FSharpList<U>(h, r); FSharpList<U> rest = tl; r = acc; l = rest; a = a; // tailcall
+          List<U> acc = new List<U>._Cons(h, r); List<U> rest = tl; r = acc; l = rest; a = a; // tailcall
         }
       }
       else {
@@ -163,21 +162,21 @@ public static partial class Utility
       return new Utility.DistinctKeepLast<U>(this);}}
 
   [Serializable]
-  internal class DistinctKeepLast<U> : OptimizedClosures.FastFunc2<FSharpList<U>, FSharpList<U>, FSharpList<U>> {
+  internal class DistinctKeepLast<U> : OptimizedClosures.FastFunc2<List<U>, List<U>, List<U>> {
     public TypeFunc _self0;
     public DistinctKeepLast(TypeFunc _self0) {
     this._self0 = _self0;
     }
-    override public FSharpList<U> Invoke(FSharpList<U> r, FSharpList<U> list) {
+    override public List<U> Invoke(List<U> r, List<U> list) {
       for (;;) {
       if (list.TailOrNull != null) {
-        FSharpList<U> rs = list.TailOrNull;
+        List<U> rs = list.TailOrNull;
         U s = list.HeadOrDefault;
         if (Microsoft.FSharp.Compatibility.List.mem<U>(s, rs)) {
-          FSharpList<U> acc = r; FSharpList<U> rest = rs; r = acc; list = rest; // tailcall
+          List<U> acc = r; List<U> rest = rs; r = acc; list = rest; // tailcall
         }
         else {
-          FSharpList<U> acc = new FSharpList<U>(s, r); FSharpList<U> rest = rs; r = acc; list = rest; // tailcall
+          List<U> acc = new List<U>._Cons(s, r); List<U> rest = rs; r = acc; list = rest; // tailcall
         }
       }
       else {
@@ -186,8 +185,8 @@ public static partial class Utility
       }}}
 
   [Serializable]
-  internal class MemberPredicate<T> : OptimizedClosures.FastFunc2<T, FSharpList<T>, bool> {
-  override public bool Invoke(T a, FSharpList<T> b) {
+  internal class MemberPredicate<T> : OptimizedClosures.FastFunc2<T, List<T>, bool> {
+  override public bool Invoke(T a, List<T> b) {
   return Microsoft.FSharp.Compatibility.List.mem<T>(a, b);}}
 
   [Serializable]
@@ -196,18 +195,18 @@ public static partial class Utility
       return new Utility.PairConsecutive<U>(this);}}
 
   [Serializable]
-  internal class PairConsecutive<U> : OptimizedClosures.FastFunc2<FSharpList<Tuple<U, U>>, FSharpList<U>, FSharpList<Tuple<U, U>>> {
+  internal class PairConsecutive<U> : OptimizedClosures.FastFunc2<List<Tuple<U, U>>, List<U>, List<Tuple<U, U>>> {
     public TypeFunc _self0;
     public PairConsecutive(TypeFunc _self0) {
     this._self0 = _self0;
     }
-    override public FSharpList<Tuple<U, U>> Invoke(FSharpList<Tuple<U, U>> r, FSharpList<U> list) {
+    override public List<Tuple<U, U>> Invoke(List<Tuple<U, U>> r, List<U> list) {
       for (;;) {
       if (list.TailOrNull != null && list.TailOrNull.TailOrNull != null) {
-        FSharpList<U> l = list.TailOrNull.TailOrNull;
+        List<U> l = list.TailOrNull.TailOrNull;
         U s = list.TailOrNull.HeadOrDefault;
         U t = list.HeadOrDefault;
-        FSharpList<Tuple<U, U>> acc = new FSharpList<Tuple<U, U>>(new Tuple<U, U>(t, s), r); FSharpList<U> rest = new FSharpList<U>(s, l); r = acc; list = rest; // tailcall
+        List<Tuple<U, U>> acc = new List<Tuple<U, U>>._Cons(new Tuple<U, U>(t, s), r); List<U> rest = new List<U>._Cons(s, l); r = acc; list = rest; // tailcall
       }
       else {
       return ListModule.rev<Tuple<U, U>>(r);
@@ -220,21 +219,21 @@ public static partial class Utility
       return new Utility.ReplaceWhere<U>(this);}}
 
   [Serializable]
-  internal class ReplaceWhere<U> : OptimizedClosures.FastFunc4<FSharpList<U>, FSharpFunc<U, bool>, U, FSharpList<U>, FSharpList<U>> {
+  internal class ReplaceWhere<U> : OptimizedClosures.FastFunc4<List<U>, FastFunc<U, bool>, U, List<U>, List<U>> {
     public TypeFunc _self0;
     public ReplaceWhere(TypeFunc _self0) {
     this._self0 = _self0;
     }
-    override public FSharpList<U> Invoke(FSharpList<U> r, FSharpFunc<U, bool> p, U o, FSharpList<U> list) {
+    override public List<U> Invoke(List<U> r, FastFunc<U, bool> p, U o, List<U> list) {
       for (;;) {
       if (list.TailOrNull != null) {
-        FSharpList<U> l = list.TailOrNull;
+        List<U> l = list.TailOrNull;
         U h = list.HeadOrDefault;
         if (p.Invoke(h)) {
-          FSharpList<U> acc = new FSharpList<U>(o, r); FSharpFunc<U, bool> pred = p; U replacement = o; FSharpList<U> rest = l; r = acc; p = pred; o = replacement; list = rest; // tailcall
+          List<U> acc = new List<U>._Cons(o, r); FastFunc<U, bool> pred = p; U replacement = o; List<U> rest = l; r = acc; p = pred; o = replacement; list = rest; // tailcall
         }
         else {
-          FSharpList<U> acc = new FSharpList<U>(h, r); FSharpFunc<U, bool> pred = p; U replacement = o; FSharpList<U> rest = l; r = acc; p = pred; o = replacement; list = rest; // tailcall
+          List<U> acc = new List<U>._Cons(h, r); FastFunc<U, bool> pred = p; U replacement = o; List<U> rest = l; r = acc; p = pred; o = replacement; list = rest; // tailcall
         }
       }
       else {
@@ -248,19 +247,19 @@ public static partial class Utility
       return new Utility.PairUpElements<U>(this);}}
 
   [Serializable]
-  internal class PairUpElements<U> : OptimizedClosures.FastFunc2<FSharpList<Tuple<U, U>>, FSharpList<U>, FSharpList<Tuple<U, U>>> {
+  internal class PairUpElements<U> : OptimizedClosures.FastFunc2<List<Tuple<U, U>>, List<U>, List<Tuple<U, U>>> {
     public TypeFunc _self0;
     public PairUpElements(TypeFunc _self0) {
     this._self0 = _self0;
     }
-    override public FSharpList<Tuple<U, U>> Invoke(FSharpList<Tuple<U, U>> r, FSharpList<U> list) {
+    override public List<Tuple<U, U>> Invoke(List<Tuple<U, U>> r, List<U> list) {
       for (;;) {
       if (list.TailOrNull != null) {
       if (list.TailOrNull.TailOrNull != null) {
-        FSharpList<U> l = list.TailOrNull.TailOrNull;
+        List<U> l = list.TailOrNull.TailOrNull;
         U s = list.TailOrNull.HeadOrDefault;
         U t = list.HeadOrDefault;
-        FSharpList<Tuple<U, U>> acc = new FSharpList<Tuple<U, U>>(new Tuple<U, U>(t, s), r); FSharpList<U> rest = l; r = acc; list = rest; // tailcall
+        List<Tuple<U, U>> acc = new List<Tuple<U, U>>._Cons(new Tuple<U, U>(t, s), r); List<U> rest = l; r = acc; list = rest; // tailcall
       }
       else {
       throw new System.ArgumentException("pairs_of_list");
@@ -286,25 +285,25 @@ public static partial class Utility
       return new Utility.RemoveAssocKey<V, W>(_self0, this);}}
 
   [Serializable]
-  internal class RemoveAssocKey<V, W> : OptimizedClosures.FastFunc3<FSharpList<Tuple<V, W>>, V, FSharpList<Tuple<V, W>>, FSharpList<Tuple<V, W>>> {
+  internal class RemoveAssocKey<V, W> : OptimizedClosures.FastFunc3<List<Tuple<V, W>>, V, List<Tuple<V, W>>, List<Tuple<V, W>>> {
     public TypeFunc _self0;
     public TypeFunc _self1;
     public RemoveAssocKey(TypeFunc _self0, TypeFunc _self1) {
     this._self0 = _self0;
     this._self1 = _self1;
     }
-    override public FSharpList<Tuple<V, W>> Invoke(FSharpList<Tuple<V, W>> r, V a, FSharpList<Tuple<V, W>> list) {
+    override public List<Tuple<V, W>> Invoke(List<Tuple<V, W>> r, V a, List<Tuple<V, W>> list) {
       for (;;) {
       if (list.TailOrNull != null) {
       if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<V>(list.HeadOrDefault.Item1, a)) {
-        FSharpList<Tuple<V, W>> xs = list.TailOrNull;
+        List<Tuple<V, W>> xs = list.TailOrNull;
         return Microsoft.FSharp.Compatibility.List.rev_append<Tuple<V, W>>(ListModule.rev<Tuple<V, W>>(r), xs);
       }
       else {
       if (list.TailOrNull != null) {
-        FSharpList<Tuple<V, W>> rs = list.TailOrNull;
+        List<Tuple<V, W>> rs = list.TailOrNull;
         Tuple<V, W> h = list.HeadOrDefault;
-        FSharpList<Tuple<V, W>> acc = new FSharpList<Tuple<V, W>>(h, r); V key = a; FSharpList<Tuple<V, W>> rest = rs; r = acc; a = key; list = rest; // tailcall
+        List<Tuple<V, W>> acc = new List<Tuple<V, W>>._Cons(h, r); V key = a; List<Tuple<V, W>> rest = rs; r = acc; a = key; list = rest; // tailcall
       }
       else {
       throw new Microsoft.FSharp.Core.MatchFailureException("utility.ml", 580, 30);
@@ -331,26 +330,26 @@ public static partial class Utility
       return new Utility.UpsertAssocValue<V, W>(_self0, this);}}
 
   [Serializable]
-  internal class UpsertAssocValue<V, W> : OptimizedClosures.FastFunc4<FSharpList<Tuple<V, W>>, V, W, FSharpList<Tuple<V, W>>, FSharpList<Tuple<V, W>>> {
+  internal class UpsertAssocValue<V, W> : OptimizedClosures.FastFunc4<List<Tuple<V, W>>, V, W, List<Tuple<V, W>>, List<Tuple<V, W>>> {
     public TypeFunc _self0;
     public TypeFunc _self1;
     public UpsertAssocValue(TypeFunc _self0, TypeFunc _self1) {
     this._self0 = _self0;
     this._self1 = _self1;
     }
-    override public FSharpList<Tuple<V, W>> Invoke(FSharpList<Tuple<V, W>> r, V a, W v, FSharpList<Tuple<V, W>> list) {
+    override public List<Tuple<V, W>> Invoke(List<Tuple<V, W>> r, V a, W v, List<Tuple<V, W>> list) {
       for (;;) {
       if (list.TailOrNull != null) {
       if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<V>(list.HeadOrDefault.Item1, a)) {
-        FSharpList<Tuple<V, W>> xs = list.TailOrNull;
-        FSharpList<Tuple<V, W>> replaced = new FSharpList<Tuple<V, W>>(new Tuple<V, W>(a, v), xs);
+        List<Tuple<V, W>> xs = list.TailOrNull;
+        List<Tuple<V, W>> replaced = new List<Tuple<V, W>>._Cons(new Tuple<V, W>(a, v), xs);
         return Microsoft.FSharp.Compatibility.List.rev_append<Tuple<V, W>>(ListModule.rev<Tuple<V, W>>(r), replaced);
       }
       else {
       if (list.TailOrNull != null) {
-        FSharpList<Tuple<V, W>> rs = list.TailOrNull;
+        List<Tuple<V, W>> rs = list.TailOrNull;
         Tuple<V, W> h = list.HeadOrDefault;
-        FSharpList<Tuple<V, W>> acc = new FSharpList<Tuple<V, W>>(h, r); V key = a; W value = v; FSharpList<Tuple<V, W>> rest = rs; r = acc; a = key; v = value; list = rest; // tailcall
+        List<Tuple<V, W>> acc = new List<Tuple<V, W>>._Cons(h, r); V key = a; W value = v; List<Tuple<V, W>> rest = rs; r = acc; a = key; v = value; list = rest; // tailcall
       }
       else {
       throw new Microsoft.FSharp.Core.MatchFailureException("utility.ml", 571, 33);
@@ -361,7 +360,7 @@ public static partial class Utility
       if (dp_print.contents) {
         flprint("f");
       }
-      return Operators.raise<FSharpList<Tuple<V, W>>>(Pervasives.Not_found<object>());
+      return Operators.raise<List<Tuple<V, W>>>(Pervasives.Not_found<object>());
       }
       }}}
 

@@ -1,4 +1,3 @@
-using System;
 using System.Runtime.CompilerServices;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
@@ -7,10 +6,10 @@ namespace App.Functions
 {
     internal static partial class Lookups
     {
-        internal static readonly FSharpList<Tuple<string, int>> NameCodesFirst;
-        internal static readonly FSharpList<Tuple<string, int>> NameCodesSecond;
-        internal static readonly FSharpList<Tuple<string, int>> NameCodesThird;
-        internal static readonly FSharpList<Tuple<string, int>> NameCodesFourth;
-        internal static readonly HashMultiMap<string, FSharpList<int>> CodeIndexMap;
+        internal static readonly List<Tuple<string, int>> NameCodesFirst;
+        internal static readonly List<Tuple<string, int>> NameCodesSecond;
+        internal static readonly List<Tuple<string, int>> NameCodesThird;
+        internal static readonly List<Tuple<string, int>> NameCodesFourth;
+        internal static readonly HashMultiMap<string, List<int>> CodeIndexMap;
     }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Net.Cache;
 using System.Collections;
 using Microsoft.FSharp.Core;
-using Microsoft.FSharp.Core.OptimizedClosures;
+using static Microsoft.FSharp.Core.OptimizedClosures;
 using Microsoft.FSharp.Collections; 
 
 using ICSharpCode.SharpZipLib.Zip;

@@ -1,4 +1,6 @@
-using System;
+using Exception = System.Exception;
+using Serializable = System.SerializableAttribute;
+using IComparable = System.IComparable;
 using App.Functions;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Compatibility.OCaml;
@@ -21,7 +23,7 @@ public static partial class Cpdflib {
 
 	public static int[] Range(int f, int t) {
 		try {
-			return ArrayModule.of_list<int>((f < t) ? Utility.ilist(f, t) : ListModule.rev<int>(Utility.ilist(f, t)));
+			return ArrayModule.of_list<int>((f < t) ? Utility.ilist(f, t) : ListModule.rev<int>(Utility.ilist(t, f)));
 		}
 		catch (Exception e) { return error<int[]>(e); }
 	}

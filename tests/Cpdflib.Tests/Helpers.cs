@@ -1,0 +1,27 @@
+using System.Linq;
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Collections;
+
+static class H
+{
+    public static List<T> L<T>(params T[] xs) => ArrayModule.to_list(xs);
+    public static T[] A<T>(List<T> l) => ArrayModule.of_list(l);
+    public static string Data(string name) => System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", name);
+    public static string Tmp(string name) => System.IO.Path.Combine(System.IO.Path.GetTempPath(), "cpdflib-" + System.Guid.NewGuid().ToString("N") + name);
+    public static (int code, string output) Run(string cmd, params string[] args)
+    {
+        var psi = new System.Diagnostics.ProcessStartInfo(cmd) { RedirectStandardOutput = true, RedirectStandardError = true };
+        foreach (var a in args) psi.ArgumentList.Add(a);
+        var p = System.Diagnostics.Process.Start(psi);
+        var output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
+        p.WaitForExit();
+        return (p.ExitCode, output);
+    }
+    public sealed class F<T, U> : FastFunc<T, U>
+    {
+        readonly System.Func<T, U> f;
+        public F(System.Func<T, U> f) { this.f = f; }
+        public override U Invoke(T a) => f(a);
+    }
+    public static FastFunc<T, FastFunc<U, V>> F2<T, U, V>(System.Func<T, U, V> f) => new F<T, FastFunc<U, V>>(a => new F<U, V>(b => f(a, b)));
+}
