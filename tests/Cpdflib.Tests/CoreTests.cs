@@ -1,0 +1,81 @@
+using System.Linq;
+using Xunit;
+using static H;
+
+public class CoreTests
+{
+    static string Written(Pdf.pdfdoc pdf, bool linearize = false, bool make_id = false)
+    {
+        var f = Tmp(".pdf");
+        Cpdflib.ToFile(pdf, f, linearize, make_id);
+        var (code, output) = Run("qpdf", "--check", f);
+        Assert.True(code == 0, output);
+        return f;
+    }
+
+    [Fact]
+    public void LoadPlainLazyAndCompressedFiles()
+    {
+        Assert.Equal(3, Cpdflib.Pages(Cpdflib.FromFile(Data("three.pdf"))));
+        var lazy = Cpdflib.FromFileLazy(Data("three_os.pdf"));
+        Assert.NotEmpty(lazy.objects.pending);
+        Assert.Equal(3, Cpdflib.Pages(lazy));
+        Assert.Equal(new[] { 1, 2, 3 }, Cpdflib.All(Cpdflib.FromFileDecrypt("", Data("three_os.pdf"))));
+    }
+
+    [Fact]
+    public void LoadErrors()
+    {
+        Assert.Throws<Cpdflib.Cpdflib_errorException>(() => Cpdflib.FromFile(Tmp("missing.pdf")));
+        var bad = Tmp(".pdf");
+        System.IO.File.WriteAllText(bad, "%PDF-1.4\n1 0 obj << /Type /Catalog >> endobj\nstartxref\n9\n%%EOF");
+        Assert.Throws<Cpdflib.Cpdflib_errorException>(() => Cpdflib.FromFile(bad));
+    }
+
+    [Fact]
+    public void SaveStampsDemoAndWritesId()
+    {
+        var f = Written(Cpdflib.FromFile(Data("three_os.pdf")), false, true);
+        var back = Cpdflib.FromFile(f);
+        Assert.Equal(3, Cpdflib.Pages(back));
+        Assert.NotNull(Pdf.trailer_find(back, "/ID"));
+        var page = Pdfdoc.pages_of_pagetree(back).First();
+        var content = string.Concat(page._content.Select(c => System.Text.Encoding.Latin1.GetString(Pdfcodec.decode_data(back, Pdf.direct(back, c)))));
+        Assert.Contains("(DEMO) Tj", content);
+        Assert.Contains("(Page 1) Tj", content);
+        Assert.Contains("Linearized", Run("qpdf", "--check", Written(back, true)).output.Replace("File is linearized", "Linearized"));
+    }
+
+    [Fact]
+    public void PageInfoInheritsMediaBoxAndReadsCropBox()
+    {
+        var pdf = Cpdflib.FromFile(Data("three.pdf"));
+        var info = Cpdflib.GetPageInfo(pdf);
+        Assert.Equal(200.0, info[0].mediabox.maxx);
+        Assert.Equal(info[0].mediabox, info[0].cropbox);
+    }
+
+    [Fact]
+    public void SelectPagesInOrder()
+    {
+        var pdf = Cpdflib.FromFile(Data("three.pdf"));
+        var sel = Cpdflib.FromFile(Written(Cpdflib.SelectPages(pdf, new[] { 3, 1 })));
+        Assert.Equal(2, Cpdflib.Pages(sel));
+        var first = Pdfdoc.pages_of_pagetree(sel).First();
+        Assert.Contains("(Page 3)", string.Concat(first._content.Select(c => System.Text.Encoding.Latin1.GetString(Pdfcodec.decode_data(sel, Pdf.direct(sel, c))))));
+        Assert.Equal(3, Cpdflib.Pages(pdf));
+        Assert.Throws<Cpdflib.Cpdflib_errorException>(() => Cpdflib.SelectPages(pdf, new[] { 4 }));
+    }
+
+    [Fact]
+    public void CompressAndDecompress()
+    {
+        var pdf = Cpdflib.FromFile(Data("three.pdf"));
+        Cpdflib.Compress(pdf);
+        var streams = pdf.objects.parsed.Values.OfType<Pdf.pdfobject._Stream>().ToArray();
+        Assert.All(streams, s => Assert.NotNull(Pdf.find(pdf, "/Filter", s)));
+        Cpdflib.Decompress(pdf);
+        Assert.All(pdf.objects.parsed.Values.OfType<Pdf.pdfobject._Stream>(), s => Assert.Null(Pdf.find(pdf, "/Filter", s)));
+        Written(pdf);
+    }
+}
