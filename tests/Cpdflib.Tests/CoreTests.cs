@@ -24,6 +24,20 @@ public class CoreTests
     }
 
     [Fact]
+    public void IncrementalUpdateReplacesObject()
+    {
+        var old = System.IO.File.ReadAllText(Data("three.pdf"), System.Text.Encoding.Latin1);
+        var prev = old.Substring(old.LastIndexOf("startxref") + 10).Split('\n')[0];
+        var obj = "4 0 obj\n<< /Length 12 >>\nstream\n(Updated) Tj\nendstream\nendobj\n";
+        var xref = old.Length + obj.Length;
+        var f = Tmp(".pdf");
+        System.IO.File.WriteAllText(f, old + obj + $"xref\n4 1\n{old.Length:D10} 00000 n \ntrailer\n<< /Size 9 /Root 1 0 R /Prev {prev} >>\nstartxref\n{xref}\n%%EOF\n", System.Text.Encoding.Latin1);
+        var pdf = Cpdflib.FromFile(f);
+        var page = Pdfdoc.pages_of_pagetree(pdf).First();
+        Assert.Equal("(Updated) Tj", System.Text.Encoding.Latin1.GetString(((Pdf.pdfobject._Stream)Pdf.direct(pdf, page._content.Head))._Stream2));
+    }
+
+    [Fact]
     public void LoadErrors()
     {
         Assert.Throws<Cpdflib.Cpdflib_errorException>(() => Cpdflib.FromFile(Tmp("missing.pdf")));
