@@ -122,7 +122,7 @@ public static class Pdfread
             }
             l.pos = start + len;
             l.word();
-            return new O._Stream(d, l.b.Skip(start).Take(len).ToArray());
+            return new O._Stream(d, System.MemoryExtensions.AsSpan(l.b, start, len).ToArray());
         }
         if (c == '<') { l.pos++; return new O._String(read_hex(l)); }
         var w = l.word();
