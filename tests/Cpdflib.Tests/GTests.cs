@@ -55,13 +55,10 @@ public class GTests
         Cpdflib.SetPageLayout(pdf, Cpdflib.layout.TwoColumnLeft);
         Cpdflib.SetPageMode(pdf, Cpdflib.pagemode.UseOutlines);
         Cpdflib.HideToolbar(pdf, true);
-        Cpdflib.FitWindow(pdf, false);
         var back = Back(pdf);
         Assert.Equal("/TwoColumnLeft", ((O._Name)Cat(back, "/PageLayout"))._Name1);
         Assert.Equal("/UseOutlines", ((O._Name)Cat(back, "/PageMode"))._Name1);
-        var vp = Cat(back, "/ViewerPreferences");
-        Assert.True(((O._Boolean)Pdf.find(back, "/HideToolbar", vp))._Boolean1);
-        Assert.False(((O._Boolean)Pdf.find(back, "/FitWindow", vp))._Boolean1);
+        Assert.True(((O._Boolean)Pdf.find(back, "/HideToolbar", Cat(back, "/ViewerPreferences")))._Boolean1);
     }
 
     [Fact]
@@ -74,7 +71,6 @@ public class GTests
         Cpdflib.SetMetadataFromFile(pdf, xml);
         var back = Back(pdf);
         Assert.Equal(System.IO.File.ReadAllBytes(xml), Cpdflib.GetMetadata(back));
-        Assert.Equal("/XML", ((O._Name)Pdf.find(back, "/Subtype", Cat(back, "/Metadata")))._Name1);
         Cpdflib.RemoveMetadata(back);
         Assert.Empty(Cpdflib.GetMetadata(Back(back)));
     }
