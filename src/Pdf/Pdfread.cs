@@ -221,7 +221,7 @@ public static class Pdfread
                     var offs = Enumerable.Range(0, 2 * n).Select(_ => int.Parse(hl.word())).ToArray();
                     objstms[stm] = os = (offs, data, (int)Pdf.getnum(Pdf.find(pdf, "/First", s)));
                 }
-                return parse(new lexer(os.data, os.first + os.offs[2 * idx + 1]), resolve);
+                return Pdfcrypt.plain(parse(new lexer(os.data, os.first + os.offs[2 * idx + 1]), resolve));
             };
         }
         pdf._root = Pdf.dict_of(pdf._trailerdict).FirstOrDefault(e => e.Item1 == "/Root")?.Item2 is O._Indirect r ? r._Indirect1 : throw new Pdfcodec.PdfException("no /Root");

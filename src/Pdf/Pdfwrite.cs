@@ -123,7 +123,7 @@ public static class Pdfwrite
         if (!linearize) { File.WriteAllBytes(filename, bytes); return; }
         var tmp = Path.GetTempFileName();
         File.WriteAllBytes(tmp, bytes);
-        var q = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("qpdf") { ArgumentList = { "--linearize", tmp, filename }, RedirectStandardError = true });
+        var q = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("qpdf") { ArgumentList = { "--linearize", "--password=" + enc?._Some1._user_password, tmp, filename }, RedirectStandardError = true });
         q.StandardError.ReadToEnd();
         q.WaitForExit();
         File.Delete(tmp);
