@@ -58,7 +58,7 @@ public static class Pdfwrite
 
     public static string string_of_pdf(O o) { var sb = new StringBuilder(); write_obj(sb, o); return sb.ToString(); }
 
-    static O renumber(O o, System.Collections.Generic.Dictionary<int, int> map) => o switch
+    internal static O renumber(O o, System.Collections.Generic.Dictionary<int, int> map) => o switch
     {
         O._Indirect i => map.TryGetValue(i._Indirect1, out var n) ? new O._Indirect(n) : O.Null,
         O._Array a => Pdf.mkarray(a._Array1.Select(x => renumber(x, map))),
@@ -67,7 +67,7 @@ public static class Pdfwrite
         _ => o
     };
 
-    static void refs(O o, System.Action<int> f)
+    internal static void refs(O o, System.Action<int> f)
     {
         switch (o)
         {
