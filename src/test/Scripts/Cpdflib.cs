@@ -609,7 +609,7 @@ public static partial class Cpdflib {
 	}
 
 	public static void BlackText(Pdf.pdfdoc pdf, int[] range) {
-		try { Cpdflib.update_pdf(Cpdf.blackfills(ArrayModule.to_list<int>(range), pdf), pdf); }
+		try { Cpdflib.update_pdf(Cpdf.blacktext(ArrayModule.to_list<int>(range), pdf), pdf); }
 		catch (Exception e) { error<Unit>(e); }
 	}
 
