@@ -38,20 +38,12 @@ public static partial class Cpdf
     static Pdf.pdfdoc map_ops(List<int> range, Pdf.pdfdoc pdf, System.Func<Ops, Ops> f) =>
         draw_pages(pdf, range, (n, pg) => draw_page(pg, new[] { content_stream(Pdfops.write(f(Pdfops.parse(Pdfops.content(pdf, pg._content))))) }, pg._resources));
 
-    static O renumbered(O o, int k) => o switch
-    {
-        O._Indirect i => new O._Indirect(i._Indirect1 + k),
-        O._Array a => Pdf.mkarray(a._Array1.Select(x => renumbered(x, k))),
-        O._Dictionary d => new O._Dictionary(ListModule.of_seq(d._Dictionary1.Select(e => new Tuple<string, O>(e.Item1, renumbered(e.Item2, k))))),
-        O._Stream s => new O._Stream(renumbered(s._Stream1, k), s._Stream2),
-        _ => o
-    };
-
     static Pdf.pdfdoc stamp_pages(bool over, List<int> range, Pdf.pdfdoc source, Pdf.pdfdoc pdf, System.Func<int, int> which)
     {
         var p = Pdf.copy(pdf);
         int k = p._objects.maxnum();
-        foreach (var n in source._objects.numbers()) Pdf.setobj(p, n + k, renumbered(Pdf.lookup_obj(source, n), k));
+        var map = source._objects.numbers().ToDictionary(n => n, n => n + k);
+        foreach (var n in map.Keys) Pdf.setobj(p, n + k, Pdfwrite.renumber(Pdf.lookup_obj(source, n), map));
         var spages = Pdfdoc.pages_of_pagetree(source).ToArray();
         var forms = new System.Collections.Generic.Dictionary<int, O>();
         return draw_pages(p, range, (n, pg) =>
@@ -59,7 +51,7 @@ public static partial class Cpdf
             var s = spages[which(n)];
             if (!forms.TryGetValue(which(n), out var form))
                 forms[which(n)] = form = new O._Indirect(Pdf.addobj(p, new O._Stream(Pdf.mkdict(("/Type", new O._Name("/XObject")), ("/Subtype", new O._Name("/Form")),
-                    ("/BBox", Pdf.mkarray(Pdf.numbers(source, s._mediabox).Select(Pdf.mkreal))), ("/Resources", renumbered(s._resources, k))), Pdfops.content(source, s._content))));
+                    ("/BBox", Pdf.mkarray(Pdf.numbers(source, s._mediabox).Select(Pdf.mkreal))), ("/Resources", Pdfwrite.renumber(s._resources, map))), Pdfops.content(source, s._content))));
             var (name, res) = draw_resource(p, pg._resources, "/XObject", "/Stamp", form);
             return draw_ops(pg, res, name + " Do", over);
         });

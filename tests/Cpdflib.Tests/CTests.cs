@@ -18,8 +18,7 @@ public class CTests
         Assert.Equal("Secret (1)", ((Pdf.pdfobject._String)Pdf.find(pdf, "/Title", Pdf.trailer_find(pdf, "/Info")))._String1);
         Assert.False(Cpdflib.IsEncrypted(pdf));
         Assert.Equal(3, Cpdflib.Pages(pdf));
-        var page = Pdfdoc.pages_of_pagetree(pdf).First();
-        Assert.Contains("(Page 1) Tj", string.Concat(page._content.Select(c => System.Text.Encoding.Latin1.GetString(Pdfcodec.decode_data(pdf, Pdf.direct(pdf, c))))));
+        Assert.Contains("(Page 1) Tj", Content(pdf, 1));
     }
 
     [Fact]

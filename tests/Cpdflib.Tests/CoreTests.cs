@@ -4,15 +4,6 @@ using static H;
 
 public class CoreTests
 {
-    static string Written(Pdf.pdfdoc pdf, bool linearize = false, bool make_id = false)
-    {
-        var f = Tmp(".pdf");
-        Cpdflib.ToFile(pdf, f, linearize, make_id);
-        var (code, output) = Run("qpdf", "--check", f);
-        Assert.True(code == 0, output);
-        return f;
-    }
-
     [Fact]
     public void LoadPlainLazyAndCompressedFiles()
     {
@@ -33,8 +24,7 @@ public class CoreTests
         var f = Tmp(".pdf");
         System.IO.File.WriteAllText(f, old + obj + $"xref\n4 1\n{old.Length:D10} 00000 n \ntrailer\n<< /Size 9 /Root 1 0 R /Prev {prev} >>\nstartxref\n{xref}\n%%EOF\n", System.Text.Encoding.Latin1);
         var pdf = Cpdflib.FromFile(f);
-        var page = Pdfdoc.pages_of_pagetree(pdf).First();
-        Assert.Equal("(Updated) Tj", System.Text.Encoding.Latin1.GetString(((Pdf.pdfobject._Stream)Pdf.direct(pdf, page._content.Head))._Stream2));
+        Assert.Equal("(Updated) Tj\n", Content(pdf, 1));
     }
 
     [Fact]
@@ -53,8 +43,7 @@ public class CoreTests
         var back = Cpdflib.FromFile(f);
         Assert.Equal(3, Cpdflib.Pages(back));
         Assert.NotNull(Pdf.trailer_find(back, "/ID"));
-        var page = Pdfdoc.pages_of_pagetree(back).First();
-        var content = string.Concat(page._content.Select(c => System.Text.Encoding.Latin1.GetString(Pdfcodec.decode_data(back, Pdf.direct(back, c)))));
+        var content = Content(back, 1);
         Assert.Contains("(DEMO) Tj", content);
         Assert.Contains("(Page 1) Tj", content);
         Assert.Contains("Linearized", Run("qpdf", "--check", Written(back, true)).output.Replace("File is linearized", "Linearized"));
@@ -75,8 +64,7 @@ public class CoreTests
         var pdf = Cpdflib.FromFile(Data("three.pdf"));
         var sel = Cpdflib.FromFile(Written(Cpdflib.SelectPages(pdf, new[] { 3, 1 })));
         Assert.Equal(2, Cpdflib.Pages(sel));
-        var first = Pdfdoc.pages_of_pagetree(sel).First();
-        Assert.Contains("(Page 3)", string.Concat(first._content.Select(c => System.Text.Encoding.Latin1.GetString(Pdfcodec.decode_data(sel, Pdf.direct(sel, c))))));
+        Assert.Contains("(Page 3)", Content(sel, 1));
         Assert.Equal(3, Cpdflib.Pages(pdf));
         Assert.Throws<Cpdflib.Cpdflib_errorException>(() => Cpdflib.SelectPages(pdf, new[] { 4 }));
     }

@@ -5,15 +5,6 @@ using B = Pdfmarks.bookmark;
 
 public class DTests
 {
-    static string Written(Pdf.pdfdoc pdf)
-    {
-        var f = Tmp(".pdf");
-        Cpdflib.ToFile(pdf, f, false, false);
-        var (code, output) = Run("qpdf", "--check", f);
-        Assert.True(code == 0, output);
-        return f;
-    }
-
     static (int, string, int, bool)[] Marks(Pdf.pdfdoc pdf) => Cpdflib.GetBookmarks(pdf).Select(b => (b.level, b.text, b.target, b.isopen)).ToArray();
 
     static Pdf.pdfdoc Labelled()

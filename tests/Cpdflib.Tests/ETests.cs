@@ -4,20 +4,7 @@ using static H;
 
 public class ETests
 {
-    static Pdf.pdfdoc Three() => Cpdflib.FromFile(Data("three.pdf"));
-    static Pdfdoc.page Page(Pdf.pdfdoc pdf, int n) => Pdfdoc.pages_of_pagetree(pdf).ElementAt(n - 1);
     static double[] Box(Pdf.pdfdoc pdf, int n) => Pdf.numbers(pdf, Page(pdf, n)._mediabox);
-    static string Content(Pdf.pdfdoc pdf, int n) =>
-        string.Concat(Page(pdf, n)._content.Select(c => System.Text.Encoding.Latin1.GetString(Pdfcodec.decode_data(pdf, Pdf.direct(pdf, c))) + "\n"));
-    static Pdf.pdfdoc Back(Pdf.pdfdoc pdf)
-    {
-        var f = Tmp(".pdf");
-        Cpdflib.ToFile(pdf, f, false, false);
-        var (code, output) = Run("qpdf", "--check", f);
-        Assert.True(code == 0, output);
-        return Cpdflib.FromFile(f);
-    }
-
     [Fact]
     public void ScaleFitAndShift()
     {

@@ -19,19 +19,8 @@ public class FTests
         return Pdfdoc.change_pages(pdf, L(pages));
     }
 
-    static Pdfdoc.page Page(Pdf.pdfdoc pdf, int n) => Pdfdoc.pages_of_pagetree(pdf).ElementAt(n - 1);
-
     static string Ops(Pdf.pdfdoc pdf, int n) =>
         System.Text.Encoding.Latin1.GetString(Pdfops.write(Pdfops.parse(Pdfops.content(pdf, Page(pdf, n)._content)))).Replace('\n', ' ');
-
-    static Pdf.pdfdoc RoundTrip(Pdf.pdfdoc pdf)
-    {
-        var f = Tmp(".pdf");
-        Cpdflib.ToFile(pdf, f, false, false);
-        var (code, output) = Run("qpdf", "--check", f);
-        Assert.True(code == 0, output);
-        return Cpdflib.FromFile(f);
-    }
 
     [Fact]
     public void StampOnUnderAndCombine()
@@ -39,14 +28,14 @@ public class FTests
         var pdf = Cpdflib.FromFile(Data("three_os.pdf"));
         Cpdflib.StampOn(Drawn(), pdf, new[] { 2 });
         Cpdflib.StampUnder(Drawn(), pdf, new[] { 3 });
-        pdf = RoundTrip(pdf);
+        pdf = Back(pdf);
         Assert.Contains("(Page 2) Tj ET Q q /Stamp1 Do Q", Ops(pdf, 2));
         Assert.StartsWith("q q /Stamp1 Do Q BT", Ops(pdf, 3));
         var form = Pdf.find(pdf, "/Stamp1", Pdf.find(pdf, "/XObject", Page(pdf, 2)._resources));
         Assert.Contains("(Page 1) Tj", System.Text.Encoding.Latin1.GetString(Pdfcodec.decode_data(pdf, form)));
         Assert.Equal(new[] { 0.0, 0, 200, 100 }, Pdf.numbers(pdf, Pdf.find(pdf, "/BBox", form)));
         Assert.NotNull(Pdf.find(pdf, "/Im1", Pdf.find(pdf, "/XObject", Pdf.find(pdf, "/Resources", form))));
-        var both = RoundTrip(Cpdflib.CombinePages(Cpdflib.FromFile(Data("three.pdf")), Drawn()));
+        var both = Back(Cpdflib.CombinePages(Cpdflib.FromFile(Data("three.pdf")), Drawn()));
         Assert.Contains("/Im1 Do Q BI /W 1 /H 1 /CS /G /BPC 8 ID x EI Q q /Stamp1 Do Q", Ops(both, 1));
     }
 
@@ -59,7 +48,7 @@ public class FTests
     {
         var pdf = Cpdflib.FromFile(Data("three.pdf"));
         Cpdflib.AddText(pdf, new[] { 2, 3 }, "p%Page/%EndPage\nb%Bates", Cpdf.position.BottomLeft(10), 1.5, 41, Pdftext.standard_font.TimesBold, 10, Cpdflib.Red, false, true, false);
-        pdf = RoundTrip(pdf);
+        pdf = Back(pdf);
         Assert.Contains("q BT /F2 10 Tf 1 0 0 rg 1 0 0 1 10 25 Tm (p3/3) Tj 1 0 0 1 10 10 Tm (b42) Tj ET Q BT /F1 24 Tf", Ops(pdf, 3));
         var font = Pdf.find(pdf, "/F2", Pdf.find(pdf, "/Font", Page(pdf, 3)._resources));
         Assert.Equal("/Times-Bold", ((O._Name)Pdf.find(pdf, "/BaseFont", font))._Name1);
@@ -74,7 +63,7 @@ public class FTests
     {
         var pdf = Drawn();
         Cpdflib.Draft(pdf, all, true);
-        var ops = Ops(RoundTrip(pdf), 1);
+        var ops = Ops(Back(pdf), 1);
         Assert.DoesNotContain("Do", ops.Replace("/FDemo", ""));
         Assert.DoesNotContain("BI", ops);
         Assert.Contains("cm q 0 G 0 w 0 0 1 1 re 0 0 m 1 1 l 0 1 m 1 0 l S Q Q q 0 G", ops);
@@ -102,7 +91,7 @@ public class FTests
         var pdf = Cpdflib.FromFile(Data("three.pdf"));
         Cpdflib.AddPresentation(pdf, new[] { 1, 2 }, Cpdflib.transition.Split, 5, true, true, 0, 1.5);
         Cpdflib.AddPresentation(pdf, new[] { 2 }, Cpdflib.transition.Wipe, -1, false, false, 90, 2);
-        var p1 = RoundTrip(pdf);
+        var p1 = Back(pdf);
         Assert.Equal("<</S /Split\n/D 1.5\n/Dm /V\n/M /O\n>>", Pdfwrite.string_of_pdf(Pdf.find(p1, "/Trans", Page(p1, 1)._rest)));
         Assert.Equal(5, Pdf.getnum(Pdf.find(p1, "/Dur", Page(p1, 1)._rest)));
         Assert.Equal("<</S /Wipe\n/D 2\n/Di 90\n>>", Pdfwrite.string_of_pdf(Pdf.find(p1, "/Trans", Page(p1, 2)._rest)));

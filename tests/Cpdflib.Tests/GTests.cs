@@ -5,17 +5,6 @@ using O = Pdf.pdfobject;
 
 public class GTests
 {
-    static Pdf.pdfdoc Three() => Cpdflib.FromFile(Data("three.pdf"));
-
-    static Pdf.pdfdoc Back(Pdf.pdfdoc pdf)
-    {
-        var f = Tmp(".pdf");
-        Cpdflib.ToFile(pdf, f, false, false);
-        var (code, output) = Run("qpdf", "--check", f);
-        Assert.True(code == 0, output);
-        return Cpdflib.FromFile(f);
-    }
-
     static O Cat(Pdf.pdfdoc pdf, string key) => Pdf.find(pdf, key, Pdf.catalog(pdf));
 
     [Fact]

@@ -17,6 +17,19 @@ static class H
         p.WaitForExit();
         return (p.ExitCode, output);
     }
+    public static Pdf.pdfdoc Three() => Cpdflib.FromFile(Data("three.pdf"));
+    public static string Written(Pdf.pdfdoc pdf, bool linearize = false, bool make_id = false)
+    {
+        var f = Tmp(".pdf");
+        Cpdflib.ToFile(pdf, f, linearize, make_id);
+        var (code, output) = Run("qpdf", "--check", f);
+        Xunit.Assert.True(code == 0, output);
+        return f;
+    }
+    public static Pdf.pdfdoc Back(Pdf.pdfdoc pdf) => Cpdflib.FromFile(Written(pdf));
+    public static Pdfdoc.page Page(Pdf.pdfdoc pdf, int n) => Pdfdoc.pages_of_pagetree(pdf).ElementAt(n - 1);
+    public static string Content(Pdf.pdfdoc pdf, int n) =>
+        string.Concat(Page(pdf, n)._content.Select(c => System.Text.Encoding.Latin1.GetString(Pdfcodec.decode_data(pdf, Pdf.direct(pdf, c))) + "\n"));
     public sealed class F<T, U> : FastFunc<T, U>
     {
         readonly System.Func<T, U> f;
