@@ -15,10 +15,8 @@ public static partial class Cpdf
 
     static O content_stream(byte[] b) => new O._Stream(Pdf.mkdict(), b);
     static O content_stream(string s) => content_stream(System.Text.Encoding.Latin1.GetBytes(s));
-    static string fnum(double d) => Pdfwrite.string_of_pdf(Pdf.mkreal(d));
 
-    static Pdf.pdfdoc draw_pages(Pdf.pdfdoc pdf, List<int> range, System.Func<int, Pdfdoc.page, Pdfdoc.page> f) =>
-        Pdfdoc.change_pages(pdf, ListModule.of_seq(Pdfdoc.pages_of_pagetree(pdf).Select((p, i) => range.Contains(i + 1) ? f(i + 1, p) : p)));
+    static Pdf.pdfdoc draw_pages(Pdf.pdfdoc pdf, List<int> range, System.Func<int, Pdfdoc.page, Pdfdoc.page> f) => process_pages(new page_fn(f), pdf, range);
 
     static Pdfdoc.page draw_page(Pdfdoc.page pg, System.Collections.Generic.IEnumerable<O> content, O res, O rest = null) =>
         new Pdfdoc.page(ListModule.of_seq(content), pg._mediabox, res, pg._rotate, rest ?? pg._rest);
@@ -80,13 +78,13 @@ public static partial class Cpdf
             var box = Pdf.numbers(p, (cropbox ? Pdf.find(p, "/CropBox", pg._rest) : null) ?? pg._mediabox);
             double x0 = System.Math.Min(box[0], box[2]), y0 = System.Math.Min(box[1], box[3]), x1 = System.Math.Max(box[0], box[2]), y1 = System.Math.Max(box[1], box[3]);
             var sb = new System.Text.StringBuilder();
-            if (shorterside && x1 - x0 > y1 - y0) { sb.Append($"0 1 -1 0 {fnum(x1)} {fnum(y0)} cm "); (x0, y0, x1, y1) = (0, 0, y1 - y0, x1 - x0); }
+            if (shorterside && x1 - x0 > y1 - y0) { sb.Append($"0 1 -1 0 {nums(x1)} {nums(y0)} cm "); (x0, y0, x1, y1) = (0, 0, y1 - y0, x1 - x0); }
             double w = x1 - x0, h = y1 - y0, d = pos.x, a = t == position.tag_Diagonal ? System.Math.Atan2(h, w) : t == position.tag_ReverseDiagonal ? -System.Math.Atan2(h, w) : 0;
             double c = System.Math.Cos(a), s = System.Math.Sin(a), top = y1 - d - fontsize, lead = fontsize * linespacing;
             double up = t is position.tag_BottomLeft or position.tag_Bottom or position.tag_BottomRight ? 1 : t <= position.tag_TopRight ? 0 : 0.5;
             var lines = text.Replace("%Page", n.ToString()).Replace("%EndPage", endpage.ToString()).Replace("%Bates", (bates + nth++).ToString()).Split('\n');
             var (name, res) = draw_resource(p, pg._resources, "/Font", "/F", fo);
-            sb.Append($"BT {name} {fnum(fontsize)} Tf {fnum(r)} {fnum(g)} {fnum(b)} rg\n");
+            sb.Append($"BT {name} {nums(fontsize)} Tf {nums(r)} {nums(g)} {nums(b)} rg\n");
             for (int i = 0; i < lines.Length; i++)
             {
                 double lw = Pdftext.textwidth(f, lines[i]) * fontsize / 1000, dy = (up * (lines.Length - 1) - i) * lead;
@@ -98,7 +96,7 @@ public static partial class Cpdf
                     position.tag_Bottom => (x0 + (w - lw) / 2, y0 + d), position.tag_BottomRight => (x1 - d - lw, y0 + d),
                     _ => (x0 + w / 2 - c * lw / 2, y0 + h / 2 - s * lw / 2)
                 };
-                sb.Append($"{fnum(c)} {fnum(s)} {fnum(-s)} {fnum(c)} {fnum(x - s * dy)} {fnum(y + c * dy)} Tm {Pdfwrite.string_of_string(lines[i])} Tj\n");
+                sb.Append($"{nums(c)} {nums(s)} {nums(-s)} {nums(c)} {nums(x - s * dy)} {nums(y + c * dy)} Tm {Pdfwrite.string_of_string(lines[i])} Tj\n");
             }
             return draw_ops(pg, res, sb.Append("ET").ToString(), !underneath);
         });

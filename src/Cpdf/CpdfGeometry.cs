@@ -28,17 +28,15 @@ public static partial class Cpdf
 
     sealed class page_fn : OptimizedClosures.FastFunc2<int, P, P>
     {
-        readonly System.Func<P, P> f;
-        public page_fn(System.Func<P, P> f) { this.f = f; }
-        public override P Invoke(int n, P p) => f(p);
+        readonly System.Func<int, P, P> f;
+        public page_fn(System.Func<int, P, P> f) { this.f = f; }
+        public override P Invoke(int n, P p) => f(n, p);
     }
 
-    static Pdf.pdfdoc map_pages(Pdf.pdfdoc pdf, List<int> range, System.Func<P, P> f) => process_pages(new page_fn(f), pdf, range);
+    static Pdf.pdfdoc map_pages(Pdf.pdfdoc pdf, List<int> range, System.Func<P, P> f) => draw_pages(pdf, range, (n, p) => f(p));
 
     static Pdf.pdfdoc set_pages(Pdf.pdfdoc pdf, List<int> range, System.Action<P> f) =>
         map_pages(pdf, range, p => { var q = new P(p._content, p._mediabox, p._resources, p._rotate, p._rest); f(q); return q; });
-
-    static O stream(string s) => new O._Stream(Pdf.mkdict(), System.Text.Encoding.Latin1.GetBytes(s));
 
     static string nums(params double[] xs) => string.Join(" ", xs.Select(x => Pdfwrite.string_of_pdf(Pdf.mkreal(x))));
 
@@ -55,7 +53,7 @@ public static partial class Cpdf
     {
         var rest = p._rest;
         if (boxes) foreach (var k in new[] { "/CropBox", "/BleedBox", "/TrimBox", "/ArtBox" }) if (Pdf.find(pdf, k, rest) is O b) rest = Pdf.add_dict_entry(rest, k, tbox(pdf, m, b));
-        var content = p._content.Prepend(stream("q " + nums(m) + " cm")).Append(stream("Q"));
+        var content = p._content.Prepend(content_stream("q " + nums(m) + " cm")).Append(content_stream("Q"));
         return new P(ListModule.of_seq(content), boxes ? tbox(pdf, m, p._mediabox) : p._mediabox, p._resources, p._rotate, rest);
     }
 
@@ -120,7 +118,7 @@ public static partial class Cpdf
             ops += $"q 1 0 0 1 {nums(x - b[0], -b[1])} cm {name} Do Q ";
             x += b[2] - b[0]; h = System.Math.Max(h, b[3] - b[1]);
         }
-        var s = new P(ListModule.of_seq(new[] { stream(ops) }), Pdf.mkrect(0, 0, x, h), Pdf.mkdict(("/XObject", Pdf.mkdict(xobjs.ToArray()))), 0, Pdf.mkdict());
+        var s = new P(ListModule.of_seq(new[] { content_stream(ops) }), Pdf.mkrect(0, 0, x, h), Pdf.mkdict(("/XObject", Pdf.mkdict(xobjs.ToArray()))), 0, Pdf.mkdict());
         var b0 = Pdf.numbers(pdf, pair[0]._mediabox);
         return scaled ? fit(pdf, s, 1, b0[2] - b0[0], b0[3] - b0[1]) : s;
     }
