@@ -127,5 +127,4 @@ public static class Pdf
 
     public static pdfobject mkrect(double x0, double y0, double x1, double y1) => mkarray(new[] { x0, y0, x1, y1 }.Select(mkreal));
 
-    public static pdfdoc empty() => new pdfdoc(1, 4, 0, new pdfobjects(), mkdict());
 }
