@@ -139,7 +139,18 @@ public static partial class Cpdf
     public static Pdf.pdfdoc blacklines(List<int> range, Pdf.pdfdoc pdf) => map_ops(range, pdf, ops => blacken(ops, strokes, false));
 
     public static Pdf.pdfdoc thinlines(List<int> range, double thickness, Pdf.pdfdoc pdf) => map_ops(range, pdf, ops =>
-        ops.Prepend((new[] { Pdf.mkreal(System.Math.Max(1, thickness)) }, "w")).Select(o => o.Item2 == "w" && Pdf.getnum(o.Item1[0]) < thickness ? (new[] { Pdf.mkreal(thickness) }, "w") : o));
+    {
+        var saved = new System.Collections.Generic.Stack<double>();
+        double scale = 1;
+        return ops.Prepend((new[] { Pdf.mkreal(System.Math.Max(1, thickness)) }, "w")).Select(o =>
+        {
+            var m = o.Item2 is "cm" or "w" ? o.Item1.Select(Pdf.getnum).ToArray() : null;
+            if (o.Item2 == "q") saved.Push(scale);
+            if (o.Item2 == "Q") scale = saved.Pop();
+            if (o.Item2 == "cm") scale *= System.Math.Sqrt(System.Math.Abs(m[0] * m[3] - m[1] * m[2]));
+            return o.Item2 == "w" && m[0] * scale < thickness ? (new[] { Pdf.mkreal(thickness / scale) }, "w") : o;
+        }).ToArray();
+    });
 
     public static Pdf.pdfdoc presentation(List<int> range, Option<string> transition, Option<double> duration, bool vertical, bool outward, int direction, double effect_duration, Pdf.pdfdoc pdf) =>
         draw_pages(pdf, range, (n, pg) =>

@@ -118,6 +118,7 @@ public static partial class Cpdf
             ops += $"q 1 0 0 1 {nums(x - b[0], -b[1])} cm {name} Do Q ";
             x += b[2] - b[0]; h = System.Math.Max(h, b[3] - b[1]);
         }
+        if (pair.Length == 1) x *= 2;
         var s = new P(ListModule.of_seq(new[] { content_stream(ops) }), Pdf.mkrect(0, 0, x, h), Pdf.mkdict(("/XObject", Pdf.mkdict(xobjs.ToArray()))), 0, Pdf.mkdict());
         var b0 = Pdf.numbers(pdf, pair[0]._mediabox);
         return scaled ? fit(pdf, s, 1, b0[2] - b0[0], b0[3] - b0[1]) : s;

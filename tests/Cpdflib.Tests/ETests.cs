@@ -79,11 +79,13 @@ public class ETests
         Assert.Equal(2, Cpdflib.Pages(pdf));
         Assert.Equal(new double[] { 0, 0, 400, 100 }, Box(pdf, 1));
         Assert.Contains("q 1 0 0 1 200 0 cm /Up1 Do Q", Content(pdf, 1));
+        Assert.Equal(new double[] { 0, 0, 400, 100 }, Box(pdf, 2));
         var up = Three();
         Cpdflib.TwoUp(up);
         Assert.Equal(new double[] { 0, 0, 200, 100 }, Box(up, 1));
         Assert.Contains("q 0.5 0 0 0.5 0 25 cm", Content(up, 1));
         Assert.Equal(new double[] { 0, 0, 200, 100 }, Box(up, 2));
+        Assert.Contains("q 0.5 0 0 0.5 0 25 cm", Content(up, 2));
         Assert.Contains("/Up0 Do", Content(Back(up), 2));
     }
 

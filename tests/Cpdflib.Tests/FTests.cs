@@ -13,7 +13,7 @@ public class FTests
         var img = Pdf.addobj(pdf, new O._Stream(Pdf.mkdict(("/Subtype", new O._Name("/Image")), ("/Width", new O._Integer(1)), ("/Height", new O._Integer(1)),
             ("/ColorSpace", new O._Name("/DeviceGray")), ("/BitsPerComponent", new O._Integer(8))), new byte[] { 99 }));
         var pages = Pdfdoc.pages_of_pagetree(pdf).ToArray();
-        var c = "1 0 0 rg 0 0 40 30 re f 0 0 1 RG 0.2 w 0 0 m 200 100 l S BT /F1 24 Tf 0 1 0 rg 10 40 Td (Page 1) Tj ET q 40 0 0 20 150 70 cm /Im1 Do Q BI /W 1 /H 1 /CS /G /BPC 8 ID x EI";
+        var c = "1 0 0 rg 0 0 40 30 re f 0 0 1 RG 0.2 w 0 0 m 200 100 l S BT /F1 24 Tf 0 1 0 rg 10 40 Td (Page 1) Tj ET q 40 0 0 20 150 70 cm /Im1 Do Q BI /W 1 /H 1 /CS /G /BPC 8 ID x EI q 0.1 0 0 0.1 0 0 cm 40 w 5 w Q";
         pages[0] = new Pdfdoc.page(L<O>(new O._Stream(Pdf.mkdict(), System.Text.Encoding.Latin1.GetBytes(c))), pages[0]._mediabox,
             Pdf.add_dict_entry(pages[0]._resources, "/XObject", Pdf.mkdict(("/Im1", new O._Indirect(img)))), 0, pages[0]._rest);
         return Pdfdoc.change_pages(pdf, L(pages));
@@ -36,7 +36,7 @@ public class FTests
         Assert.Equal(new[] { 0.0, 0, 200, 100 }, Pdf.numbers(pdf, Pdf.find(pdf, "/BBox", form)));
         Assert.NotNull(Pdf.find(pdf, "/Im1", Pdf.find(pdf, "/XObject", Pdf.find(pdf, "/Resources", form))));
         var both = Back(Cpdflib.CombinePages(Cpdflib.FromFile(Data("three.pdf")), Drawn()));
-        Assert.Contains("/Im1 Do Q BI /W 1 /H 1 /CS /G /BPC 8 ID x EI Q q /Stamp1 Do Q", Ops(both, 1));
+        Assert.Contains("/Im1 Do Q BI /W 1 /H 1 /CS /G /BPC 8 ID x EI q 0.1 0 0 0.1 0 0 cm 40 w 5 w Q Q q /Stamp1 Do Q", Ops(both, 1));
     }
 
     [Fact]
@@ -83,6 +83,9 @@ public class FTests
         Assert.StartsWith("0 g 0 0 40 30 re f 0 G 0.2 w", Ops(pdf, 1));
         Cpdflib.ThinLines(pdf, all, 2);
         Assert.StartsWith("2 w 0 g 0 0 40 30 re f 0 G 2 w", Ops(pdf, 1));
+        Assert.EndsWith("q 0.1 0 0 0.1 0 0 cm 40 w 20 w Q", Ops(pdf, 1));
+        Cpdflib.ThinLines(pdf, all, 20);
+        Assert.EndsWith("q 0.1 0 0 0.1 0 0 cm 200 w 200 w Q", Ops(pdf, 1));
     }
 
     [Fact]

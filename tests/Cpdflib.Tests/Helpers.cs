@@ -7,7 +7,9 @@ static class H
     public static List<T> L<T>(params T[] xs) => ArrayModule.to_list(xs);
     public static T[] A<T>(List<T> l) => ArrayModule.of_list(l);
     public static string Data(string name) => System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", name);
-    public static string Tmp(string name) => System.IO.Path.Combine(System.IO.Path.GetTempPath(), "cpdflib-" + System.Guid.NewGuid().ToString("N") + name);
+    static readonly string dir = System.IO.Directory.CreateTempSubdirectory("cpdflib-").FullName;
+    static H() => System.AppDomain.CurrentDomain.ProcessExit += (_, _) => System.IO.Directory.Delete(dir, true);
+    public static string Tmp(string name) => System.IO.Path.Combine(dir, System.Guid.NewGuid().ToString("N") + name);
     public static (int code, string output) Run(string cmd, params string[] args)
     {
         var psi = new System.Diagnostics.ProcessStartInfo(cmd) { RedirectStandardOutput = true, RedirectStandardError = true };
