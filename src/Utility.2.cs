@@ -297,7 +297,7 @@ public static partial class Utility
       if (list.TailOrNull != null) {
       if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<V>(list.HeadOrDefault.Item1, a)) {
         List<Tuple<V, W>> xs = list.TailOrNull;
-        return Microsoft.FSharp.Compatibility.List.rev_append<Tuple<V, W>>(ListModule.rev<Tuple<V, W>>(r), xs);
+        return Microsoft.FSharp.Compatibility.List.rev_append<Tuple<V, W>>(r, xs);
       }
       else {
       if (list.TailOrNull != null) {
@@ -311,7 +311,7 @@ public static partial class Utility
       }
       }
       else {
-      return r;
+      return ListModule.rev<Tuple<V, W>>(r);
       }
       }}}
 
@@ -343,7 +343,7 @@ public static partial class Utility
       if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<V>(list.HeadOrDefault.Item1, a)) {
         List<Tuple<V, W>> xs = list.TailOrNull;
         List<Tuple<V, W>> replaced = new List<Tuple<V, W>>._Cons(new Tuple<V, W>(a, v), xs);
-        return Microsoft.FSharp.Compatibility.List.rev_append<Tuple<V, W>>(ListModule.rev<Tuple<V, W>>(r), replaced);
+        return Microsoft.FSharp.Compatibility.List.rev_append<Tuple<V, W>>(r, replaced);
       }
       else {
       if (list.TailOrNull != null) {

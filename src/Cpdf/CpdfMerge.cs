@@ -112,7 +112,7 @@ public static partial class Cpdf
     {
         var pages = Pdfdoc.pages_of_pagetree(pdf).ToArray();
         var all = Utility.ilist(1, pages.Length);
-        var starts = list_bookmarks_parsed(false, all, pdf).Where(b => b._level == level && b._target > 0).Select(b => b._target).Distinct().OrderBy(t => t).Skip(1).Prepend(1).ToArray();
+        var starts = list_bookmarks_parsed(false, all, pdf).Where(b => b._level == level && b._target > 0).Select(b => b._target).Prepend(1).Distinct().OrderBy(t => t).ToArray();
         return ListModule.of_seq(starts.Select((s, i) =>
         {
             var range = Utility.ilist(s, i + 1 < starts.Length ? starts[i + 1] - 1 : pages.Length);

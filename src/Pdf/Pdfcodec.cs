@@ -1,4 +1,5 @@
 using System.IO;
+using Microsoft.FSharp.Collections;
 using System.Linq;
 using ICSharpCode.SharpZipLib.Zip.Compression;
 using ICSharpCode.SharpZipLib.Zip.Compression.Streams;
@@ -85,6 +86,9 @@ public static partial class Pdfcodec
     {
         var st = (O._Stream)s;
         var data = flate_encode(st._Stream2);
-        return new O._Stream(Pdf.add_dict_entry(Pdf.add_dict_entry(st._Stream1, "/Filter", new O._Name("/FlateDecode")), "/Length", new O._Integer(data.Length)), data);
+        O before(string k, O first) => Pdf.dict_of(st._Stream1).FirstOrDefault(e => e.Item1 == k)?.Item2 is O o ? new O._Array(new List<O>._Cons(first, o is O._Array a ? a._Array1 : new List<O>._Cons(o, List<O>.Empty))) : null;
+        var d = Pdf.add_dict_entry(st._Stream1, "/Filter", before("/Filter", new O._Name("/FlateDecode")) ?? new O._Name("/FlateDecode"));
+        if (before("/DecodeParms", O.Null) is O p) d = Pdf.add_dict_entry(d, "/DecodeParms", p);
+        return new O._Stream(Pdf.add_dict_entry(d, "/Length", new O._Integer(data.Length)), data);
     }
 }

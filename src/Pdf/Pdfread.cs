@@ -195,9 +195,16 @@ public static class Pdfread
         var l = new lexer(b, sx + 9);
         for (int? off = int.Parse(l.word()); off is int o && seen.Add(o);)
         {
+            var known = entries.Keys.ToHashSet();
             var t = read_xref(b, o + h, entries, pdf);
             pdf._trailerdict ??= t;
-            if (Pdf.find(pdf, "/XRefStm", t) is O xs && seen.Add((int)Pdf.getnum(xs))) read_xref(b, (int)Pdf.getnum(xs) + h, entries, pdf);
+            if (Pdf.find(pdf, "/XRefStm", t) is O xs && seen.Add((int)Pdf.getnum(xs)))
+            {
+                var free = entries.Where(e => e.Value.type == 0 && !known.Contains(e.Key)).Select(e => e.Key).ToArray();
+                foreach (var k in free) entries.Remove(k);
+                read_xref(b, (int)Pdf.getnum(xs) + h, entries, pdf);
+                foreach (var k in free) entries.TryAdd(k, (0, 0, 0));
+            }
             off = Pdf.find(pdf, "/Prev", t) is O prev ? (int)Pdf.getnum(prev) : null;
         }
         var objstms = new System.Collections.Generic.Dictionary<int, (int[] offs, byte[] data, int first)>();

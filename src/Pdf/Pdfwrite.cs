@@ -122,11 +122,14 @@ public static class Pdfwrite
         var bytes = Encoding.Latin1.GetBytes(sb.ToString());
         if (!linearize) { File.WriteAllBytes(filename, bytes); return; }
         var tmp = Path.GetTempFileName();
-        File.WriteAllBytes(tmp, bytes);
-        var q = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("qpdf") { ArgumentList = { "--linearize", "--password=" + enc?._Some1._user_password, tmp, filename }, RedirectStandardError = true });
-        q.StandardError.ReadToEnd();
-        q.WaitForExit();
-        File.Delete(tmp);
-        if (q.ExitCode != 0 && q.ExitCode != 3) throw new Pdfcodec.PdfException("qpdf --linearize failed");
+        try
+        {
+            File.WriteAllBytes(tmp, bytes);
+            using var q = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("qpdf") { ArgumentList = { "--linearize", "--password=" + enc?._Some1._user_password, tmp, filename }, RedirectStandardError = true });
+            q.StandardError.ReadToEnd();
+            q.WaitForExit();
+            if (q.ExitCode != 0 && q.ExitCode != 3) throw new Pdfcodec.PdfException("qpdf --linearize failed");
+        }
+        finally { File.Delete(tmp); }
     }
 }

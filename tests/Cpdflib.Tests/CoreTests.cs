@@ -25,6 +25,12 @@ public class CoreTests
         System.IO.File.WriteAllText(f, old + obj + $"xref\n4 1\n{old.Length:D10} 00000 n \ntrailer\n<< /Size 9 /Root 1 0 R /Prev {prev} >>\nstartxref\n{xref}\n%%EOF\n", System.Text.Encoding.Latin1);
         var pdf = Cpdflib.FromFile(f);
         Assert.Equal("(Updated) Tj\n", Content(pdf, 1));
+        var stm = "2 0 << /Type /Pages /Kids [3 0 R 5 0 R] /Count 2 >>";
+        var o9 = $"9 0 obj\n<< /Type /ObjStm /N 1 /First 4 /Length {stm.Length} >>\nstream\n{stm}\nendstream\nendobj\n";
+        var o10 = "10 0 obj\n<< /Type /XRef /W [1 2 1] /Index [2 1] /Size 11 /Length 4 >>\nstream\n\x02\x00\x09\x00\nendstream\nendobj\n";
+        int p10 = old.Length + o9.Length;
+        System.IO.File.WriteAllText(f, old + o9 + o10 + $"xref\n2 1\n0000000000 65535 f \n9 1\n{old.Length:D10} 00000 n \ntrailer\n<< /Size 11 /Root 1 0 R /Prev {prev} /XRefStm {p10} >>\nstartxref\n{p10 + o10.Length}\n%%EOF\n", System.Text.Encoding.Latin1);
+        Assert.Equal(2, Cpdflib.Pages(Cpdflib.FromFile(f)));
     }
 
     [Fact]
@@ -76,6 +82,7 @@ public class CoreTests
         Cpdflib.Compress(pdf);
         var streams = pdf.objects.parsed.Values.OfType<Pdf.pdfobject._Stream>().ToArray();
         Assert.All(streams, s => Assert.NotNull(Pdf.find(pdf, "/Filter", s)));
+        Assert.Equal(Pdfcodec.decode_data(pdf, streams[0]), Pdfcodec.decode_data(pdf, Pdfcodec.encode_pdfstream(streams[0])));
         Cpdflib.Decompress(pdf);
         Assert.All(pdf.objects.parsed.Values.OfType<Pdf.pdfobject._Stream>(), s => Assert.Null(Pdf.find(pdf, "/Filter", s)));
         Written(pdf);

@@ -75,8 +75,8 @@ public class DTests
         var p = Cpdflib.FromFile(Data("three_os.pdf"));
         Cpdflib.AddBookmarks(p, new[] { new B(0, "a", 2, true), new B(1, "b", 3, false), new B(0, "c", 3, false) });
         var parts = Cpdflib.SplitOnBookmarks(p, 0);
-        Assert.Equal(new[] { 2, 1 }, parts.Select(Cpdflib.Pages));
-        Assert.Equal(new[] { (0, "b", 1, false), (0, "c", 1, false) }, Marks(Cpdflib.FromFile(Written(parts[1]))));
-        Assert.Equal(new[] { 3 }, Cpdflib.SplitOnBookmarks(p, 1).Select(Cpdflib.Pages));
+        Assert.Equal(new[] { 1, 1, 1 }, parts.Select(Cpdflib.Pages));
+        Assert.Equal(new[] { (0, "b", 1, false), (0, "c", 1, false) }, Marks(Cpdflib.FromFile(Written(parts[2]))));
+        Assert.Equal(new[] { 2, 1 }, Cpdflib.SplitOnBookmarks(p, 1).Select(Cpdflib.Pages));
     }
 }
