@@ -8,7 +8,7 @@ using Microsoft.FSharp.Collections;
 using ICSharpCode.SharpZipLib.Zip;
 
 /// <summary>
-/// Utility.cs
+/// Utility.SpanTakePairwise.cs
 ///
 /// Contains utility functions.
 /// </summary>
