@@ -34,14 +34,14 @@ public static partial class Utility
         return r;
     }
 
-    public static List<T> setify<T>(List<T> l) => FastFunc<List<T>, List<T>>.InvokeFast2((FastFunc<List<T>, FastFunc<List<T>, List<T>>>)new WithoutMembersFactory().Specialize<T>(), List<T>.Empty, l);
+    public static List<T> setify<T>(List<T> l) => FastFunc<List<T>, List<T>>.InvokeFast2((FastFunc<List<T>, FastFunc<List<T>, List<T>>>)new DistinctKeepLastFactory().Specialize<T>(), List<T>.Empty, l);
 
     public static List<T> setminus<T>(List<T> a, List<T> b) =>
-        FastFunc<List<T>, List<T>>.InvokeFast3((FastFunc<List<T>, FastFunc<List<T>, FastFunc<List<T>, List<T>>>>)new HeadsOfEachFactory().Specialize<T>(), List<T>.Empty, a, b);
+        FastFunc<List<T>, List<T>>.InvokeFast3((FastFunc<List<T>, FastFunc<List<T>, FastFunc<List<T>, List<T>>>>)new WithoutMembersFactory().Specialize<T>(), List<T>.Empty, a, b);
 
-    public static List<T> heads<T>(List<List<T>> l) => FastFunc<List<T>, List<List<T>>>.InvokeFast2((FastFunc<List<T>, FastFunc<List<List<T>>, List<T>>>)new TailsOfEachFactory().Specialize<T>(), List<T>.Empty, l);
+    public static List<T> heads<T>(List<List<T>> l) => FastFunc<List<T>, List<List<T>>>.InvokeFast2((FastFunc<List<T>, FastFunc<List<List<T>>, List<T>>>)new HeadsOfEachFactory().Specialize<T>(), List<T>.Empty, l);
 
-    public static List<List<T>> tails<T>(List<List<T>> l) => FastFunc<List<List<T>>, List<List<T>>>.InvokeFast2((FastFunc<List<List<T>>, FastFunc<List<List<T>>, List<List<T>>>>)new TransposeFactory().Specialize<T>(), List<List<T>>.Empty, l);
+    public static List<List<T>> tails<T>(List<List<T>> l) => FastFunc<List<List<T>>, List<List<T>>>.InvokeFast2((FastFunc<List<List<T>>, FastFunc<List<List<T>>, List<List<T>>>>)new TailsOfEachFactory().Specialize<T>(), List<List<T>>.Empty, l);
 
     public static void sset<T>(T[] a, int i, T v) { a[i] = v; }
 

@@ -5,7 +5,7 @@ using Microsoft.FSharp.Compatibility.OCaml;
 
 public static partial class Utility
 {
-  internal partial class EverySecondPending<U> : OptimizedClosures.FastFunc2<List<U>, List<U>, List<U>> {
+  internal partial class TakeOddPositions<U> : OptimizedClosures.FastFunc2<List<U>, List<U>, List<U>> {
     override public List<U> Invoke(List<U> r, List<U> list) {
       for (;;) {
       if (list.TailOrNull != null) {
@@ -25,7 +25,7 @@ public static partial class Utility
       }}}
 
   [Serializable]
-  internal class TakeOddPositionsFactory : TypeFunc {
+  internal class TakeOddPositionsKeepLastFactory : TypeFunc {
     override public object Specialize<U>() {
       return new Utility.TakeOddPositionsKeepLast<U>(this);}}
 
@@ -62,7 +62,7 @@ public static partial class Utility
       }}}
 
   [Serializable]
-  internal class TakeOddPositionsKeepLastFactory : TypeFunc {
+  internal class TransposeFactory : TypeFunc {
     override public object Specialize<U>() {
       return new Utility.Transpose<U>(this);}}
 
@@ -83,7 +83,7 @@ public static partial class Utility
       }}}
 
   [Serializable]
-  internal class TransposeFactory : TypeFunc {
+  internal class TailsOfEachFactory : TypeFunc {
     override public object Specialize<U>() {
       return new Utility.TailsOfEach<U>(this);}}
 
@@ -106,7 +106,7 @@ public static partial class Utility
       }}}
 
   [Serializable]
-  internal class TailsOfEachFactory : TypeFunc {
+  internal class HeadsOfEachFactory : TypeFunc {
     override public object Specialize<U>() {
       return new Utility.HeadsOfEach<U>(this);}}
 
@@ -129,7 +129,7 @@ public static partial class Utility
       }}}
 
   [Serializable]
-  internal class HeadsOfEachFactory : TypeFunc {
+  internal class WithoutMembersFactory : TypeFunc {
     override public object Specialize<U>() {
       return new Utility.WithoutMembers<U>(this);}}
 
@@ -157,7 +157,7 @@ public static partial class Utility
       }}}
 
   [Serializable]
-  internal class WithoutMembersFactory : TypeFunc {
+  internal class DistinctKeepLastFactory : TypeFunc {
     override public object Specialize<U>() {
       return new Utility.DistinctKeepLast<U>(this);}}
 

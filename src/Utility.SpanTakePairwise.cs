@@ -624,24 +624,24 @@ public static partial class Utility
     }
 
     [Serializable]
-    internal class EverySecondPendingFactory : TypeFunc
+    internal class TakeOddPositionsFactory : TypeFunc
     {
-        public EverySecondPendingFactory()
+        public TakeOddPositionsFactory()
         {
         }
 
         public override object Specialize<U>()
         {
-            return new EverySecondPending<U>(this);
+            return new TakeOddPositions<U>(this);
         }
     }
 
     [Serializable]
-    internal partial class EverySecondPending<U> : FastFunc2<List<U>, List<U>, List<U>>
+    internal partial class TakeOddPositions<U> : FastFunc2<List<U>, List<U>, List<U>>
     {
         public TypeFunc Factory;
 
-        public EverySecondPending(TypeFunc factory)
+        public TakeOddPositions(TypeFunc factory)
         {
             this.Factory = factory;
         }
