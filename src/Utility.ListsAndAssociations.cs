@@ -12,11 +12,11 @@ public static partial class Utility
       if (list.TailOrNull.TailOrNull != null) {
         List<U> tl = list.TailOrNull.TailOrNull;
         U h2 = list.HeadOrDefault;
-        List<U> acc = new List<U>._Cons(h2, r); List<U> rest = tl; r = acc; list = rest; // tailcall
+        r = new List<U>._Cons(h2, r); list = tl; // tailcall
       }
       else {
         U h = list.HeadOrDefault;
-        List<U> acc = new List<U>._Cons(h, r); List<U> rest = List<U>.Empty; r = acc; list = rest; // tailcall
+        r = new List<U>._Cons(h, r); list = List<U>.Empty; // tailcall
       }
       }
       else {
@@ -52,7 +52,7 @@ public static partial class Utility
           List<U> tl = list.TailOrNull.TailOrNull.TailOrNull;
           U x = list.TailOrNull.TailOrNull.HeadOrDefault;
           U y = list.HeadOrDefault;
-          List<U> acc = new List<U>._Cons(y, r); List<U> rest = new List<U>._Cons(x, tl); r = acc; list = rest; // tailcall
+          r = new List<U>._Cons(y, r); list = new List<U>._Cons(x, tl); // tailcall
         }
       }
       }
@@ -78,7 +78,7 @@ public static partial class Utility
       return ListModule.rev<List<U>>(r);
       }
       else {
-        List<List<U>> acc = new List<List<U>>._Cons(Utility.heads<U>(list), r); List<List<U>> rest = Utility.tails<U>(list); r = acc; list = rest; // tailcall
+        r = new List<List<U>>._Cons(Utility.heads<U>(list), r); list = Utility.tails<U>(list); // tailcall
       }
       }}}
 
@@ -98,7 +98,7 @@ public static partial class Utility
       if (list.TailOrNull != null) {
         List<List<U>> tl = list.TailOrNull;
         List<U> h = list.HeadOrDefault;
-        List<List<U>> acc = new List<List<U>>._Cons(ListModule.tl<U>(h), r); List<List<U>> rest = tl; r = acc; list = rest; // tailcall
+        r = new List<List<U>>._Cons(ListModule.tl<U>(h), r); list = tl; // tailcall
       }
       else {
       return ListModule.rev<List<U>>(r);
@@ -121,7 +121,7 @@ public static partial class Utility
       if (list.TailOrNull != null) {
         List<List<U>> tl = list.TailOrNull;
         List<U> h = list.HeadOrDefault;
-        List<U> acc = new List<U>._Cons(ListModule.hd<U>(h), r); List<List<U>> rest = tl; r = acc; list = rest; // tailcall
+        r = new List<U>._Cons(ListModule.hd<U>(h), r); list = tl; // tailcall
       }
       else {
       return ListModule.rev<U>(r);
@@ -145,10 +145,10 @@ public static partial class Utility
         List<U> tl = l.TailOrNull;
         U h = l.HeadOrDefault;
         if (Microsoft.FSharp.Compatibility.List.mem<U>(h, a)) {
-          List<U> acc = r; List<U> rest = tl; r = acc; l = rest; a = a; // tailcall
+          l = tl; // tailcall
         }
         else {
-          List<U> acc = new List<U>._Cons(h, r); List<U> rest = tl; r = acc; l = rest; a = a; // tailcall
+          r = new List<U>._Cons(h, r); l = tl; // tailcall
         }
       }
       else {
@@ -173,10 +173,10 @@ public static partial class Utility
         List<U> rs = list.TailOrNull;
         U s = list.HeadOrDefault;
         if (Microsoft.FSharp.Compatibility.List.mem<U>(s, rs)) {
-          List<U> acc = r; List<U> rest = rs; r = acc; list = rest; // tailcall
+          list = rs; // tailcall
         }
         else {
-          List<U> acc = new List<U>._Cons(s, r); List<U> rest = rs; r = acc; list = rest; // tailcall
+          r = new List<U>._Cons(s, r); list = rs; // tailcall
         }
       }
       else {
@@ -206,7 +206,7 @@ public static partial class Utility
         List<U> l = list.TailOrNull.TailOrNull;
         U s = list.TailOrNull.HeadOrDefault;
         U t = list.HeadOrDefault;
-        List<Tuple<U, U>> acc = new List<Tuple<U, U>>._Cons(new Tuple<U, U>(t, s), r); List<U> rest = new List<U>._Cons(s, l); r = acc; list = rest; // tailcall
+        r = new List<Tuple<U, U>>._Cons(new Tuple<U, U>(t, s), r); list = new List<U>._Cons(s, l); // tailcall
       }
       else {
       return ListModule.rev<Tuple<U, U>>(r);
@@ -230,10 +230,10 @@ public static partial class Utility
         List<U> l = list.TailOrNull;
         U h = list.HeadOrDefault;
         if (p.Invoke(h)) {
-          List<U> acc = new List<U>._Cons(o, r); FastFunc<U, bool> pred = p; U replacement = o; List<U> rest = l; r = acc; p = pred; o = replacement; list = rest; // tailcall
+          r = new List<U>._Cons(o, r); list = l; // tailcall
         }
         else {
-          List<U> acc = new List<U>._Cons(h, r); FastFunc<U, bool> pred = p; U replacement = o; List<U> rest = l; r = acc; p = pred; o = replacement; list = rest; // tailcall
+          r = new List<U>._Cons(h, r); list = l; // tailcall
         }
       }
       else {
@@ -259,7 +259,7 @@ public static partial class Utility
         List<U> l = list.TailOrNull.TailOrNull;
         U s = list.TailOrNull.HeadOrDefault;
         U t = list.HeadOrDefault;
-        List<Tuple<U, U>> acc = new List<Tuple<U, U>>._Cons(new Tuple<U, U>(t, s), r); List<U> rest = l; r = acc; list = rest; // tailcall
+        r = new List<Tuple<U, U>>._Cons(new Tuple<U, U>(t, s), r); list = l; // tailcall
       }
       else {
       throw new System.ArgumentException("pairs_of_list");
@@ -303,7 +303,7 @@ public static partial class Utility
       if (list.TailOrNull != null) {
         List<Tuple<V, W>> rs = list.TailOrNull;
         Tuple<V, W> h = list.HeadOrDefault;
-        List<Tuple<V, W>> acc = new List<Tuple<V, W>>._Cons(h, r); V key = a; List<Tuple<V, W>> rest = rs; r = acc; a = key; list = rest; // tailcall
+        r = new List<Tuple<V, W>>._Cons(h, r); list = rs; // tailcall
       }
       else {
       throw new Microsoft.FSharp.Core.MatchFailureException("utility.ml", 580, 30);
@@ -349,7 +349,7 @@ public static partial class Utility
       if (list.TailOrNull != null) {
         List<Tuple<V, W>> rs = list.TailOrNull;
         Tuple<V, W> h = list.HeadOrDefault;
-        List<Tuple<V, W>> acc = new List<Tuple<V, W>>._Cons(h, r); V key = a; W value = v; List<Tuple<V, W>> rest = rs; r = acc; a = key; v = value; list = rest; // tailcall
+        r = new List<Tuple<V, W>>._Cons(h, r); list = rs; // tailcall
       }
       else {
       throw new Microsoft.FSharp.Core.MatchFailureException("utility.ml", 571, 33);
