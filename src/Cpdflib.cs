@@ -345,12 +345,9 @@ public static partial class Cpdflib {
 
 	public static void AddText(Pdf.pdfdoc pdf, int[] range, string text, Cpdf.position position, double linespacing, int bates, Pdftext.standard_font font, double fontsize, color color, bool shorterside, bool underneath, bool cropbox) {
 		try {
-			var r = color.r;
-			var g = color.g;
-			var b = color.b;
 			var standard_font = Pdftext.string_of_standard_font(font);
 
-			var result = Cpdf.addtexts(1.0, false, false, standard_font, new Option<Pdftext.standard_font>(font), bates, r, g, b, position, linespacing, fontsize, shorterside, underneath, text, ArrayModule.to_list<int>(range), Cpdf.orientation.Horizontal, cropbox, pdf);
+			var result = Cpdf.addtexts(1.0, false, false, standard_font, new Option<Pdftext.standard_font>(font), bates, color.r, color.g, color.b, position, linespacing, fontsize, shorterside, underneath, text, ArrayModule.to_list<int>(range), Cpdf.orientation.Horizontal, cropbox, pdf);
 			pdf.root = result._root;
 			pdf.objects = result._objects;
 			pdf.trailerdict = result._trailerdict;
@@ -842,8 +839,7 @@ public static partial class Cpdflib {
 		}
 		public sealed override bool Equals(object obj) {
 			if (!(obj is page_info)) return false;
-			var obj_1 = (page_info)obj;
-			return Equals(obj_1);
+			return Equals((page_info)obj);
 		}
 	}
 
@@ -916,21 +912,14 @@ public static partial class Cpdflib {
 		}
 		public sealed override bool Equals(object obj) {
 			if (!(obj is box)) return false;
-			var obj_1 = (box)obj;
-			return Equals(obj_1);
+			return Equals((box)obj);
 		}
 	}
 
 	[Serializable]
 	internal class FontInfoMapper : FastFunc<Tuple<int, string, string, string, string>, font_info> {
 		public override font_info Invoke(Tuple<int, string, string, string, string> a) {
-			var i = a.Item1;
-			var b = a.Item2;
-			var c = a.Item3;
-			var d = a.Item4;
-			var e = a.Item5;
-
-			return new font_info(i, b, c, d, e);
+			return new font_info(a.Item1, a.Item2, a.Item3, a.Item4, a.Item5);
 		}
 	}
 
@@ -1018,18 +1007,14 @@ public static partial class Cpdflib {
 		}
 		public sealed override bool Equals(object obj) {
 			if (!(obj is font_info)) return false;
-			var obj_1 = (font_info)obj;
-			return Equals(obj_1);
+			return Equals((font_info)obj);
 		}
 	}
 
 	[Serializable]
 	internal class AnnotationMapper : FastFunc<Tuple<int, string>, annotation> {
 		public override annotation Invoke(Tuple<int, string> _arg1) {
-			var i = _arg1.Item1;
-			var s = _arg1.Item2;
-
-			return new annotation(i, s);
+			return new annotation(_arg1.Item1, _arg1.Item2);
 		}
 	}
 
@@ -1078,8 +1063,7 @@ public static partial class Cpdflib {
 		}
 		public sealed override bool Equals(object obj) {
 			if (!(obj is annotation)) return false;
-			var obj_1 = (annotation)obj;
-			return Equals(obj_1);
+			return Equals((annotation)obj);
 		}
 	}
 
@@ -1137,8 +1121,7 @@ public static partial class Cpdflib {
 		}
 		public sealed override bool Equals(object obj) {
 			if (!(obj is color)) return false;
-			var obj_1 = (color)obj;
-			return Equals(obj_1);
+			return Equals((color)obj);
 		}
 	}
 
@@ -1289,8 +1272,7 @@ public static partial class Cpdflib {
 		}
 		public override bool Equals(object obj) {
 			if (!(obj is Exception)) return false;
-			var obj_1 = (Exception)obj;
-			return Equals(obj_1);
+			return Equals((Exception)obj);
 		}
 	}
 

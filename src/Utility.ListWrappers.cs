@@ -24,17 +24,10 @@ public static partial class Utility
 
 		public override Tuple<List<W>, List<X>, List<Y>> Invoke(List<Tuple<W, X, Y>> _arg1)
 		{
-			if (_arg1 is List<Tuple<W, X, Y>>._Cons)
+			if (_arg1 is List<Tuple<W, X, Y>>._Cons cell)
 			{
-				List<Tuple<W, X, Y>> tail = ((List<Tuple<W, X, Y>>._Cons)_arg1).__Tail;
-				Y item = ((List<Tuple<W, X, Y>>._Cons)_arg1).__Head.Item3;
-				X item2 = ((List<Tuple<W, X, Y>>._Cons)_arg1).__Head.Item2;
-				W item3 = ((List<Tuple<W, X, Y>>._Cons)_arg1).__Head.Item1;
-				TypeFunc splitInner = this.split3_inner;
-				Tuple<List<W>, List<X>, List<Y>> accumulated = new Tuple<List<W>, List<X>, List<Y>>(new List<W>._Cons(item3, this.l1), new List<X>._Cons(item2, this.l2), new List<Y>._Cons(item, this.l3));
-				List<Tuple<W, X, Y>> rest = tail;
-				Tuple<List<W>, List<X>, List<Y>> next = accumulated;
-				return FastFunc<Tuple<List<W>, List<X>, List<Y>>, List<Tuple<W, X, Y>>>.InvokeFast2<Tuple<List<W>, List<X>, List<Y>>>((FastFunc<Tuple<List<W>, List<X>, List<Y>>, FastFunc<List<Tuple<W, X, Y>>, Tuple<List<W>, List<X>, List<Y>>>>)((TypeFunc)((TypeFunc)splitInner.Specialize<W>()).Specialize<X>()).Specialize<Y>(), next, rest);
+				Tuple<List<W>, List<X>, List<Y>> accumulated = new Tuple<List<W>, List<X>, List<Y>>(new List<W>._Cons(cell.__Head.Item1, this.l1), new List<X>._Cons(cell.__Head.Item2, this.l2), new List<Y>._Cons(cell.__Head.Item3, this.l3));
+				return FastFunc<Tuple<List<W>, List<X>, List<Y>>, List<Tuple<W, X, Y>>>.InvokeFast2<Tuple<List<W>, List<X>, List<Y>>>((FastFunc<Tuple<List<W>, List<X>, List<Y>>, FastFunc<List<Tuple<W, X, Y>>, Tuple<List<W>, List<X>, List<Y>>>>)((TypeFunc)((TypeFunc)this.split3_inner.Specialize<W>()).Specialize<X>()).Specialize<Y>(), accumulated, cell.__Tail);
 			}
 			return new Tuple<List<W>, List<X>, List<Y>>(ListModule.rev<W>(this.l1), ListModule.rev<X>(this.l2), ListModule.rev<Y>(this.l3));
 		}
@@ -80,10 +73,7 @@ public static partial class Utility
 
 		public override FastFunc<List<Tuple<V, W>>, Tuple<List<V>, List<W>>> Invoke(Tuple<List<V>, List<W>> a)
 		{
-			TypeFunc splitInner = this._self0;
-			List<V> item = a.Item1;
-			List<W> item2 = a.Item2;
-			return new Utility.SplitPairsInnerFunc<V, W>(splitInner, item2, item);
+			return new Utility.SplitPairsInnerFunc<V, W>(this._self0, a.Item2, a.Item1);
 		}
 	}
 
@@ -105,16 +95,10 @@ public static partial class Utility
 
 		public override Tuple<List<V>, List<W>> Invoke(List<Tuple<V, W>> _arg1)
 		{
-			if (_arg1 is List<Tuple<V, W>>._Cons)
+			if (_arg1 is List<Tuple<V, W>>._Cons cell)
 			{
-				List<Tuple<V, W>> tail = ((List<Tuple<V, W>>._Cons)_arg1).__Tail;
-				W item = ((List<Tuple<V, W>>._Cons)_arg1).__Head.Item2;
-				V item2 = ((List<Tuple<V, W>>._Cons)_arg1).__Head.Item1;
-				TypeFunc splitInner = this.split_inner;
-				Tuple<List<V>, List<W>> accumulated = new Tuple<List<V>, List<W>>(new List<V>._Cons(item2, this.l1), new List<W>._Cons(item, this.l2));
-				List<Tuple<V, W>> rest = tail;
-				Tuple<List<V>, List<W>> next = accumulated;
-				return FastFunc<Tuple<List<V>, List<W>>, List<Tuple<V, W>>>.InvokeFast2<Tuple<List<V>, List<W>>>((FastFunc<Tuple<List<V>, List<W>>, FastFunc<List<Tuple<V, W>>, Tuple<List<V>, List<W>>>>)((TypeFunc)splitInner.Specialize<V>()).Specialize<W>(), next, rest);
+				Tuple<List<V>, List<W>> accumulated = new Tuple<List<V>, List<W>>(new List<V>._Cons(cell.__Head.Item1, this.l1), new List<W>._Cons(cell.__Head.Item2, this.l2));
+				return FastFunc<Tuple<List<V>, List<W>>, List<Tuple<V, W>>>.InvokeFast2<Tuple<List<V>, List<W>>>((FastFunc<Tuple<List<V>, List<W>>, FastFunc<List<Tuple<V, W>>, Tuple<List<V>, List<W>>>>)((TypeFunc)this.split_inner.Specialize<V>()).Specialize<W>(), accumulated, cell.__Tail);
 			}
 			return new Tuple<List<V>, List<W>>(ListModule.rev<V>(this.l1), ListModule.rev<W>(this.l2));
 		}
@@ -150,13 +134,10 @@ public static partial class Utility
 
 		public override List<U> Invoke(List<U> @out, List<List<U>> _arg1)
 		{
-			while (_arg1 is List<List<U>>._Cons)
+			while (_arg1 is List<List<U>>._Cons cell)
 			{
-				List<List<U>> tail = ((List<List<U>>._Cons)_arg1).__Tail;
-				List<U> head = ((List<List<U>>._Cons)_arg1).__Head;
-				List<U> arg = Microsoft.FSharp.Compatibility.List.rev_append<U>(ListModule.rev<U>(head), @out);
-				_arg1 = tail;
-				@out = arg;
+				@out = Microsoft.FSharp.Compatibility.List.rev_append<U>(ListModule.rev<U>(cell.__Head), @out);
+				_arg1 = cell.__Tail;
 			}
 			return @out;
 		}

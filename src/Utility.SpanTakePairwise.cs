@@ -1,11 +1,7 @@
 using System;
-using System.Net.Cache;
-using System.Collections;
 using Microsoft.FSharp.Core;
 using static Microsoft.FSharp.Core.OptimizedClosures;
 using Microsoft.FSharp.Collections; 
-
-using ICSharpCode.SharpZipLib.Zip;
 
 /// <summary>
 /// Utility.SpanTakePairwise.cs

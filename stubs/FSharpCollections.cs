@@ -69,7 +69,6 @@ namespace Microsoft.FSharp.Collections
     public sealed class HashMultiMap<K, V> { }
 }
 
-namespace Microsoft.FSharp.Control { }
 
 namespace Microsoft.FSharp.Compatibility
 {

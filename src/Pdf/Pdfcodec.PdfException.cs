@@ -1,4 +1,3 @@
-using System;
 using Microsoft.FSharp.Core;
 
 public static partial class Pdfcodec
@@ -8,23 +7,22 @@ public static partial class Pdfcodec
         public int CompareTo(System.Exception obj)
         {
             if (!Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.TypeTestGeneric<Pdfcodec.PdfException>(obj))
-                return string.CompareOrdinal(this.GetType().ToString(), ((System.Object)(obj)).GetType().ToString());
-            return string.CompareOrdinal(((PdfException)this).data0, ((PdfException)obj).data0);
+                return string.CompareOrdinal(this.GetType().ToString(), obj.GetType().ToString());
+            return string.CompareOrdinal(this.data0, ((PdfException)obj).data0);
         }
 
         internal bool Equals(System.Exception obj)
         {
             if (!Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.TypeTestGeneric<Pdfcodec.PdfException>(obj))
                 return false;
-            return string.Equals(((PdfException)this).data0, ((PdfException)obj).data0);
+            return string.Equals(this.data0, ((PdfException)obj).data0);
         }
 
         public override bool Equals(object obj)
         {
             if (!Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.TypeTestGeneric<System.Exception>(obj))
                 return false;
-            System.Exception a = (System.Exception)(obj);
-            return Equals(a);
+            return Equals((System.Exception)obj);
         }
     }
 }

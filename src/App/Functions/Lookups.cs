@@ -1,7 +1,5 @@
-using System.Runtime.CompilerServices;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
-using Microsoft.FSharp.Control;
 namespace App.Functions
 {
     internal static partial class Lookups
