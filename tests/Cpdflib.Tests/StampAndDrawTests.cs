@@ -3,7 +3,7 @@ using Xunit;
 using static H;
 using O = Pdf.pdfobject;
 
-public class FTests
+public class StampAndDrawTests
 {
     static readonly int[] all = { 1, 2, 3 };
 

@@ -4,7 +4,7 @@ using Microsoft.FSharp.Collections;
 using Xunit;
 using static H;
 
-public class FoundationTests
+public class UtilityTests
 {
     [Fact]
     public void ListUtilities()

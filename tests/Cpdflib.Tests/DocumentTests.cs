@@ -3,7 +3,7 @@ using Xunit;
 using static H;
 using O = Pdf.pdfobject;
 
-public class GTests
+public class DocumentTests
 {
     static O Cat(Pdf.pdfdoc pdf, string key) => Pdf.find(pdf, key, Pdf.catalog(pdf));
 

@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 using static H;
 
-public class CoreTests
+public class ReadWriteTests
 {
     [Fact]
     public void LoadPlainLazyAndCompressedFiles()

@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 using static H;
 
-public class ETests
+public class GeometryTests
 {
     static double[] Box(Pdf.pdfdoc pdf, int n) => Pdf.numbers(pdf, Page(pdf, n)._mediabox);
     [Fact]

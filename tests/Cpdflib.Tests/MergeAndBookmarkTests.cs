@@ -3,7 +3,7 @@ using Xunit;
 using static H;
 using B = Pdfmarks.bookmark;
 
-public class DTests
+public class MergeAndBookmarkTests
 {
     static (int, string, int, bool)[] Marks(Pdf.pdfdoc pdf) => Cpdflib.GetBookmarks(pdf).Select(b => (b.level, b.text, b.target, b.isopen)).ToArray();
 

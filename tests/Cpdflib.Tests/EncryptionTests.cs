@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 using static H;
 
-public class CTests
+public class EncryptionTests
 {
     static string Source()
     {
