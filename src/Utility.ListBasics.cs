@@ -119,14 +119,14 @@ public static partial class Utility
     [System.Serializable]
     internal sealed class ListSplitter8 : TypeFunc
     {
-        public override object Specialize<T>() => new S8<T>();
-        internal sealed class S8<T> : TypeFunc { public override object Specialize<U>() => new S8<T, U>(); }
-        internal sealed class S8<T, U> : TypeFunc { public override object Specialize<V>() => new S8<T, U, V>(); }
-        internal sealed class S8<T, U, V> : TypeFunc { public override object Specialize<W>() => new S8<T, U, V, W>(); }
-        internal sealed class S8<T, U, V, W> : TypeFunc { public override object Specialize<X>() => new S8<T, U, V, W, X>(); }
-        internal sealed class S8<T, U, V, W, X> : TypeFunc { public override object Specialize<Y>() => new S8<T, U, V, W, X, Y>(); }
-        internal sealed class S8<T, U, V, W, X, Y> : TypeFunc { public override object Specialize<Z>() => new S8<T, U, V, W, X, Y, Z>(); }
-        internal sealed class S8<T, U, V, W, X, Y, Z> : TypeFunc { public override object Specialize<T7>() => new Split8<T, U, V, W, X, Y, Z, T7>(); }
+        public override object Specialize<T>() => new Split8Level<T>();
+        internal sealed class Split8Level<T> : TypeFunc { public override object Specialize<U>() => new Split8Level<T, U>(); }
+        internal sealed class Split8Level<T, U> : TypeFunc { public override object Specialize<V>() => new Split8Level<T, U, V>(); }
+        internal sealed class Split8Level<T, U, V> : TypeFunc { public override object Specialize<W>() => new Split8Level<T, U, V, W>(); }
+        internal sealed class Split8Level<T, U, V, W> : TypeFunc { public override object Specialize<X>() => new Split8Level<T, U, V, W, X>(); }
+        internal sealed class Split8Level<T, U, V, W, X> : TypeFunc { public override object Specialize<Y>() => new Split8Level<T, U, V, W, X, Y>(); }
+        internal sealed class Split8Level<T, U, V, W, X, Y> : TypeFunc { public override object Specialize<Z>() => new Split8Level<T, U, V, W, X, Y, Z>(); }
+        internal sealed class Split8Level<T, U, V, W, X, Y, Z> : TypeFunc { public override object Specialize<T7>() => new Split8<T, U, V, W, X, Y, Z, T7>(); }
     }
 
     internal sealed class Split8<T, U, V, W, X, Y, Z, T7> : FastFunc2<Tuple<List<T>, List<U>, List<V>, List<W>, List<X>, List<Y>, TupleNested<Tuple<List<Z>, List<T7>>>>, List<Tuple<T, U, V, W, X, Y, TupleNested<Tuple<Z, T7>>>>, Tuple<List<T>, List<U>, List<V>, List<W>, List<X>, List<Y>, TupleNested<Tuple<List<Z>, List<T7>>>>>

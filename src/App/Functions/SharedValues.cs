@@ -1,19 +1,19 @@
 using Microsoft.FSharp.Core;
-using mm = Units.unit;
+using unit = Units.unit;
 
 namespace App.Functions
 {
     internal static class SharedValues
     {
         internal static readonly Ref<bool> Demo = new Ref<bool>(true);
-        internal static readonly Paper.papersize A0Portrait = new Paper.papersize(mm.Millimetre, 841, 1189);
-        internal static readonly Paper.papersize A1Portrait = new Paper.papersize(mm.Millimetre, 594, 841);
-        internal static readonly Paper.papersize A2Portrait = new Paper.papersize(mm.Millimetre, 420, 594);
-        internal static readonly Paper.papersize A3Portrait = new Paper.papersize(mm.Millimetre, 297, 420);
-        internal static readonly Paper.papersize A4Portrait = new Paper.papersize(mm.Millimetre, 210, 297);
-        internal static readonly Paper.papersize A5Portrait = new Paper.papersize(mm.Millimetre, 148, 210);
-        internal static readonly Paper.papersize UsLetterPortrait = new Paper.papersize(mm.Inch, 8.5, 11);
-        internal static readonly Paper.papersize UsLegalPortrait = new Paper.papersize(mm.Inch, 8.5, 14);
+        internal static readonly Paper.papersize A0Portrait = new Paper.papersize(unit.Millimetre, 841, 1189);
+        internal static readonly Paper.papersize A1Portrait = new Paper.papersize(unit.Millimetre, 594, 841);
+        internal static readonly Paper.papersize A2Portrait = new Paper.papersize(unit.Millimetre, 420, 594);
+        internal static readonly Paper.papersize A3Portrait = new Paper.papersize(unit.Millimetre, 297, 420);
+        internal static readonly Paper.papersize A4Portrait = new Paper.papersize(unit.Millimetre, 210, 297);
+        internal static readonly Paper.papersize A5Portrait = new Paper.papersize(unit.Millimetre, 148, 210);
+        internal static readonly Paper.papersize UsLetterPortrait = new Paper.papersize(unit.Inch, 8.5, 11);
+        internal static readonly Paper.papersize UsLegalPortrait = new Paper.papersize(unit.Inch, 8.5, 14);
         internal static readonly Paper.papersize A0Landscape = Paper.landscape(A0Portrait);
         internal static readonly Paper.papersize A1Landscape = Paper.landscape(A1Portrait);
         internal static readonly Paper.papersize A2Landscape = Paper.landscape(A2Portrait);
