@@ -2,13 +2,13 @@ using System.Linq;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 
-static class H
+static class Helpers
 {
-    public static List<T> L<T>(params T[] xs) => ArrayModule.to_list(xs);
-    public static T[] A<T>(List<T> l) => ArrayModule.of_list(l);
+    public static List<T> ListOf<T>(params T[] xs) => ArrayModule.to_list(xs);
+    public static T[] ArrayOf<T>(List<T> l) => ArrayModule.of_list(l);
     public static string Data(string name) => System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", name);
     static readonly string dir = System.IO.Directory.CreateTempSubdirectory("cpdflib-").FullName;
-    static H() => System.AppDomain.CurrentDomain.ProcessExit += (_, _) => System.IO.Directory.Delete(dir, true);
+    static Helpers() => System.AppDomain.CurrentDomain.ProcessExit += (_, _) => System.IO.Directory.Delete(dir, true);
     public static string Tmp(string name) => System.IO.Path.Combine(dir, System.Guid.NewGuid().ToString("N") + name);
     public static (int code, string output) Run(string cmd, params string[] args)
     {
@@ -32,11 +32,11 @@ static class H
     public static Pdfdoc.page Page(Pdf.pdfdoc pdf, int n) => Pdfdoc.pages_of_pagetree(pdf).ElementAt(n - 1);
     public static string Content(Pdf.pdfdoc pdf, int n) =>
         string.Concat(Page(pdf, n)._content.Select(c => System.Text.Encoding.Latin1.GetString(Pdfcodec.decode_data(pdf, Pdf.direct(pdf, c))) + "\n"));
-    public sealed class F<T, U> : FastFunc<T, U>
+    public sealed class Fun<T, U> : FastFunc<T, U>
     {
         readonly System.Func<T, U> f;
-        public F(System.Func<T, U> f) { this.f = f; }
+        public Fun(System.Func<T, U> f) { this.f = f; }
         public override U Invoke(T a) => f(a);
     }
-    public static FastFunc<T, FastFunc<U, V>> F2<T, U, V>(System.Func<T, U, V> f) => new F<T, FastFunc<U, V>>(a => new F<U, V>(b => f(a, b)));
+    public static FastFunc<T, FastFunc<U, V>> Fun2<T, U, V>(System.Func<T, U, V> f) => new Fun<T, FastFunc<U, V>>(a => new Fun<U, V>(b => f(a, b)));
 }

@@ -1,6 +1,6 @@
 using System.Linq;
 using Xunit;
-using static H;
+using static Helpers;
 
 public class ReadWriteTests
 {

@@ -1,6 +1,6 @@
 using System.Linq;
 using Xunit;
-using static H;
+using static Helpers;
 using O = Pdf.pdfobject;
 
 public class StampAndDrawTests
@@ -14,9 +14,9 @@ public class StampAndDrawTests
             ("/ColorSpace", new O._Name("/DeviceGray")), ("/BitsPerComponent", new O._Integer(8))), new byte[] { 99 }));
         var pages = Pdfdoc.pages_of_pagetree(pdf).ToArray();
         var c = "1 0 0 rg 0 0 40 30 re f 0 0 1 RG 0.2 w 0 0 m 200 100 l S BT /F1 24 Tf 0 1 0 rg 10 40 Td (Page 1) Tj ET q 40 0 0 20 150 70 cm /Im1 Do Q BI /W 1 /H 1 /CS /G /BPC 8 ID x EI q 0.1 0 0 0.1 0 0 cm 40 w 5 w Q";
-        pages[0] = new Pdfdoc.page(L<O>(new O._Stream(Pdf.mkdict(), System.Text.Encoding.Latin1.GetBytes(c))), pages[0]._mediabox,
+        pages[0] = new Pdfdoc.page(ListOf<O>(new O._Stream(Pdf.mkdict(), System.Text.Encoding.Latin1.GetBytes(c))), pages[0]._mediabox,
             Pdf.add_dict_entry(pages[0]._resources, "/XObject", Pdf.mkdict(("/Im1", new O._Indirect(img)))), 0, pages[0]._rest);
-        return Pdfdoc.change_pages(pdf, L(pages));
+        return Pdfdoc.change_pages(pdf, ListOf(pages));
     }
 
     static string Ops(Pdf.pdfdoc pdf, int n) =>

@@ -2,45 +2,45 @@ using ArgumentException = System.ArgumentException;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using Xunit;
-using static H;
+using static Helpers;
 
 public class UtilityTests
 {
     [Fact]
     public void ListUtilities()
     {
-        var sorted = FastFunc<FastFunc<int, FastFunc<int, int>>, List<int>>.InvokeFast2(Utility.Sort<int>(), F2<int, int, int>((a, b) => a - b), L(3, 1, 2));
-        Assert.Equal(new[] { 1, 2, 3 }, A(sorted));
-        Assert.Equal(3, Utility.Head<int>().Invoke(L(3, 4)));
-        Assert.Equal(new[] { 4 }, A(Utility.Tail<int>().Invoke(L(3, 4))));
-        Assert.Equal(new[] { 4, 3 }, A(Utility.Reverse<int>().Invoke(L(3, 4))));
-        Assert.Equal(new[] { 1, 2, 3 }, A(FastFunc<List<int>, List<int>>.InvokeFast2(Utility.op_Append<int>(), L(1), L(2, 3))));
-        Assert.Equal(new[] { 1, 2, 3 }, A(Utility.flatten(L(L(1), L<int>(), L(2, 3)))));
-        Assert.Equal(new[] { 4, 2 }, A(FastFunc<FastFunc<int, int>, List<int>>.InvokeFast2(Utility.rev_map<int, int>(), new F<int, int>(x => 2 * x), L(1, 2))));
-        var s = Utility.split(Utility.combine(L(1, 2), L("a", "b")));
-        Assert.Equal(new[] { "a", "b" }, A(s.Item2));
-        var s3 = Utility.split3(Utility.combine3(L(1, 2), L("a", "b"), L(true, false)));
-        Assert.Equal(new[] { 1, 2 }, A(s3.Item1));
-        Assert.Equal(new[] { true, false }, A(s3.Item3));
+        var sorted = FastFunc<FastFunc<int, FastFunc<int, int>>, List<int>>.InvokeFast2(Utility.Sort<int>(), Fun2<int, int, int>((a, b) => a - b), ListOf(3, 1, 2));
+        Assert.Equal(new[] { 1, 2, 3 }, ArrayOf(sorted));
+        Assert.Equal(3, Utility.Head<int>().Invoke(ListOf(3, 4)));
+        Assert.Equal(new[] { 4 }, ArrayOf(Utility.Tail<int>().Invoke(ListOf(3, 4))));
+        Assert.Equal(new[] { 4, 3 }, ArrayOf(Utility.Reverse<int>().Invoke(ListOf(3, 4))));
+        Assert.Equal(new[] { 1, 2, 3 }, ArrayOf(FastFunc<List<int>, List<int>>.InvokeFast2(Utility.op_Append<int>(), ListOf(1), ListOf(2, 3))));
+        Assert.Equal(new[] { 1, 2, 3 }, ArrayOf(Utility.flatten(ListOf(ListOf(1), ListOf<int>(), ListOf(2, 3)))));
+        Assert.Equal(new[] { 4, 2 }, ArrayOf(FastFunc<FastFunc<int, int>, List<int>>.InvokeFast2(Utility.rev_map<int, int>(), new Fun<int, int>(x => 2 * x), ListOf(1, 2))));
+        var s = Utility.split(Utility.combine(ListOf(1, 2), ListOf("a", "b")));
+        Assert.Equal(new[] { "a", "b" }, ArrayOf(s.Item2));
+        var s3 = Utility.split3(Utility.combine3(ListOf(1, 2), ListOf("a", "b"), ListOf(true, false)));
+        Assert.Equal(new[] { 1, 2 }, ArrayOf(s3.Item1));
+        Assert.Equal(new[] { true, false }, ArrayOf(s3.Item3));
         var t = new Tuple<int, int, int, int, int, int, TupleNested<Tuple<int, string>>>(1, 2, 3, 4, 5, 6, new(new(7, "x")));
-        var s8 = Utility.split8(L(t, t));
-        Assert.Equal(new[] { 6, 6 }, A(s8.Item6));
-        Assert.Equal(new[] { "x", "x" }, A(s8.Item7.Item1.Item2));
-        Assert.Equal("abc", Utility.fold_right(F2<string, string, string>((x, acc) => x + acc), L("a", "b", "c"), ""));
-        Assert.Equal(2, Utility.length<int>().Invoke(L(5, 6)));
+        var s8 = Utility.split8(ListOf(t, t));
+        Assert.Equal(new[] { 6, 6 }, ArrayOf(s8.Item6));
+        Assert.Equal(new[] { "x", "x" }, ArrayOf(s8.Item7.Item1.Item2));
+        Assert.Equal("abc", Utility.fold_right(Fun2<string, string, string>((x, acc) => x + acc), ListOf("a", "b", "c"), ""));
+        Assert.Equal(2, Utility.length<int>().Invoke(ListOf(5, 6)));
         var seen = new System.Collections.Generic.List<string>();
-        FastFunc<FastFunc<int, Unit>, List<int>>.InvokeFast2(Utility.Iterate<int>(), new F<int, Unit>(x => { seen.Add("i" + x); return null; }), L(1, 2));
-        FastFunc<FastFunc<int, FastFunc<string, Unit>>, List<int>>.InvokeFast3(Utility.iter2<int, string>(), F2<int, string, Unit>((x, y) => { seen.Add(y + x); return null; }), L(1), L("p"));
-        Utility.iter3(new F<int, FastFunc<int, FastFunc<int, Unit>>>(a => F2<int, int, Unit>((b, c) => { seen.Add("" + a + b + c); return null; })), L(1), L(2), L(3));
+        FastFunc<FastFunc<int, Unit>, List<int>>.InvokeFast2(Utility.Iterate<int>(), new Fun<int, Unit>(x => { seen.Add("i" + x); return null; }), ListOf(1, 2));
+        FastFunc<FastFunc<int, FastFunc<string, Unit>>, List<int>>.InvokeFast3(Utility.iter2<int, string>(), Fun2<int, string, Unit>((x, y) => { seen.Add(y + x); return null; }), ListOf(1), ListOf("p"));
+        Utility.iter3(new Fun<int, FastFunc<int, FastFunc<int, Unit>>>(a => Fun2<int, int, Unit>((b, c) => { seen.Add("" + a + b + c); return null; })), ListOf(1), ListOf(2), ListOf(3));
         Assert.Equal(new[] { "i1", "i2", "p1", "123" }, seen);
     }
 
     [Fact]
     public void UnequalListsRaiseArgumentException()
     {
-        Assert.Throws<ArgumentException>(() => Utility.combine(L(1, 2), L(1)));
-        Assert.Throws<ArgumentException>(() => Utility.combine3(L(1), L(1), L<int>()));
-        Assert.Throws<ArgumentException>(() => Utility.iter3(new F<int, FastFunc<int, FastFunc<int, Unit>>>(a => F2<int, int, Unit>((b, c) => null)), L(1), L(2, 3), L(4)));
+        Assert.Throws<ArgumentException>(() => Utility.combine(ListOf(1, 2), ListOf(1)));
+        Assert.Throws<ArgumentException>(() => Utility.combine3(ListOf(1), ListOf(1), ListOf<int>()));
+        Assert.Throws<ArgumentException>(() => Utility.iter3(new Fun<int, FastFunc<int, FastFunc<int, Unit>>>(a => Fun2<int, int, Unit>((b, c) => null)), ListOf(1), ListOf(2, 3), ListOf(4)));
     }
 
     [Fact]
