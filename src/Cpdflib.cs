@@ -558,8 +558,7 @@ public static partial class Cpdflib {
 	}
 
 	internal static byte[] bytestream_of_bytearray(byte[] b) {
-		var len = b.Length;
-		var a = new byte[len];
+		var a = new byte[b.Length];
 		for (int x = 0, stepj = a.Length - 1; x <= stepj; x += 1) { Utility.sset(a, x, b[x]); }
 
 		return a;

@@ -97,7 +97,7 @@ namespace App.Functions
 			LongUnary2 = new Utility.LongNot();
 			IntToBytes = new Utility.ByteArrayOfLength();
 			IntPredicate = new Utility.NotPredicate<int>(new Utility.EvenPredicate());
-			Pi = 4.0 * Math.Atan(1.0);
+			Pi = Math.PI;
 			SqrtTwo = Math.Sqrt(2.0);
 			Backslash = "\\";
 		}
